@@ -1,0 +1,8 @@
+namespace Game
+{
+	public interface ICacheableObject
+	{
+		string ID { get; }
+		ReturnToCacheDelegate ReturnToCache { set; }
+	}
+}

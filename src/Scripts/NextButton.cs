@@ -1,0 +1,9 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public enum ButtonTypes
+{
+	NotDefined,
+	Previous,
+	Next,
+}

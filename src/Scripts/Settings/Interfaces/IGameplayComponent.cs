@@ -1,0 +1,7 @@
+namespace Game.Gameplay
+{
+	public interface IGameplayComponent
+	{
+		void Initialize(GameplayDirector director);
+	}
+}

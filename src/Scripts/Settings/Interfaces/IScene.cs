@@ -1,0 +1,9 @@
+namespace Game.Gameplay
+{
+	public interface IScene
+	{
+		bool IsReady { get; }
+		void Initialize();
+		void Start();
+	}
+}

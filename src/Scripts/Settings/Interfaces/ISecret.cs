@@ -1,0 +1,7 @@
+namespace Game.Gameplay
+{
+	public interface ISecret
+	{
+		bool IsDiscovered { get; }
+	}
+}

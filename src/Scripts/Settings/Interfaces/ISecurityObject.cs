@@ -1,0 +1,7 @@
+namespace Game.Gameplay
+{
+	public interface ISecurityObject
+	{
+		void Deactivate(float duration);
+	}
+}

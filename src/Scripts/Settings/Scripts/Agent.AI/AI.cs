@@ -1,0 +1,30 @@
+namespace Game.Gameplay.AI
+{
+	public enum ECommandType
+	{
+		Idle,
+		GoTo,
+		RotateTo = 3,
+		Interact,
+		Wait,
+		ActivateObject,
+		DeactivateObject,
+        Dead,
+        Despawn,
+	}
+
+	public enum EFactType
+	{
+		TargetVisual,
+		TargetObject,
+		TargetLost,
+	}
+
+	public enum ETargetType
+	{
+		None,
+		Agent,
+		Object,
+		Position,
+	}
+}

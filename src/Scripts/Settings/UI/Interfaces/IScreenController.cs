@@ -1,0 +1,8 @@
+namespace Game.GUI
+{
+    interface IScreenController
+    {
+        void Initialize(Frontend frontend);
+        void Deinitialize();
+    }
+}
