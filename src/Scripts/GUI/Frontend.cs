@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using Game.Audio;
-using Game.Common;
 using Game.Gameplay;
 using Game.Localization;
 using Game.Settings;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Game.Localization;
 using Game.Marketing;
 using Game.RPG;
-using Game.Utilities;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -22,7 +21,7 @@ namespace Game.Gameplay
 
 		public void FinishGame(EExitGameReason reason, bool immediately = false)
 		{
-			RateUsManager.CheckRateUsState = reason == EExitGameReason.ConversationEnd || reason == EExitGameReason.Exit;
+			RateUsManager.CheckRateUsState = reason == EExitGameReason.Succes || reason == EExitGameReason.Exit;
 			
 			if (immediately) {
 				ExitToMainMenu();

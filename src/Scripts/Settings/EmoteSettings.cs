@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using Game.Attributes;
-using Game.Sounds;
 using Game.Gameplay;
 
 namespace Game.Settings

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Game.Utilities;
 using Game.Attributes;
 
 namespace Game.Settings

@@ -303,7 +303,7 @@ namespace Game.Gameplay
             Collider = GetComponent<Collider>();
             CharacterController = GetComponent<CharacterController>();
             PlayerController = GetComponent<ComponentPlayerController>();
-            CameraHolder = GetComponentInChildren<Transform>("CameraHolder");
+            CameraHolder = this.GetComponentInChildren<Transform>("CameraHolder");
             m_WishList.AddRange(GameplayDirector.Wishlist);
         }
         protected override void OnInitialized()

@@ -32,8 +32,8 @@ namespace Game.GUI
 		protected override void OnInitialize ()
 		{
 			base.OnInitialize ();
-			m_Image = GetComponentInChildren<Image>("Image", true);
-			m_ImageCooldown = GetComponentInChildren<Image>("ImageFill", true);
+			m_Image = this.GetComponentInChildren<Image>("Image", true);
+			m_ImageCooldown = this.GetComponentInChildren<Image>("ImageFill", true);
 			SetActive (false);
 		}
 

@@ -20,7 +20,7 @@ namespace Game.GUI
 		{
 			base.OnInitialize ();
 
-			m_List = GetComponentInChildren<RectTransform> ("Frame", true);
+			m_List = this.GetComponentInChildren<RectTransform> ("Frame", true);
 			InitializeCache ();
 
 			Messages.Subscribe (MessageID.Booster.Added, this, OnBoostAdded);

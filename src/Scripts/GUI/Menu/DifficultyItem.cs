@@ -47,9 +47,9 @@ namespace Game.GUI
 		{
 			base.OnInitialize ();
 			m_Toggle = GetComponent<Toggle> ();
-			m_HighlightPanel = GetComponentInChildren<Image> ("ImageHighlightPanel", true);
-			m_TextRobots = GetComponentInChildren<Text> ("TextRobotsCounter", true);
-			m_TextGifts = GetComponentInChildren<Text> ("TextGiftsCounter", true);
+			m_HighlightPanel = this.GetComponentInChildren<Image> ("ImageHighlightPanel", true);
+			m_TextRobots = this.GetComponentInChildren<Text> ("TextRobotsCounter", true);
+			m_TextGifts = this.GetComponentInChildren<Text> ("TextGiftsCounter", true);
 
 			var settings = SettingsManager.Instance.GameSettings.GetDificultySettings (m_Difficulty);
 			m_TextRobots.text = $"{settings.NumberOfRobots}x";

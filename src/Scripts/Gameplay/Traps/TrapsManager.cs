@@ -97,7 +97,7 @@ namespace Game.Gameplay
                 return null;
             }
 
-            return m_Cache.Get(m_Prefabs[0].ID) as Trap;
+            return m_Cache.Get(((ICacheableObject)m_Prefabs[0]).ID) as Trap;
         }
 
         private Trap GetTrap(string trapID)

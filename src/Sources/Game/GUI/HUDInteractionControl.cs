@@ -76,7 +76,7 @@ namespace Game.GUI
 			if (!(m_Interaction == null))
 			{
 				bool showUseIcon = GetShowUseIcon();
-				imageUse.gameObject.SetActive(showUseIcon == true);
+				m_ButtonImage.gameObject.SetActive(showUseIcon == true);
 			}
 		}
 
@@ -113,9 +113,9 @@ namespace Game.GUI
 		protected override void OnUpdate()
 		{
 			base.OnUpdate();
-			if (imageUse != null)
+			if (m_ButtonImage != null)
 			{
-				imageUse.raycastTarget = m_IsInteractable;
+				m_ButtonImage.raycastTarget = m_IsInteractable;
 			}
 			m_IsInteractable = true;
 		}
@@ -129,7 +129,7 @@ namespace Game.GUI
 
 		private void ShowImage(bool isUse)
 		{
-			imageUse.gameObject.SetActive(isUse == true);
+			m_ButtonImage.gameObject.SetActive(isUse == true);
 		}
 
 		private void TryShowHint()

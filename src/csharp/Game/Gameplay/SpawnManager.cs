@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-using Game.Events;
 using Game.Settings;
 using Game.Attributes;
 

@@ -1,5 +1,4 @@
 using Game.Attributes;
-using Game.Conditions;
 
 using UnityEngine;
 

@@ -78,8 +78,8 @@ namespace Game.GUI
 		{
 			base.OnUpdate();
 
-			if (m_ButtonGraphic != null)
-				m_ButtonGraphic.raycastTarget = m_IsInteractable;
+			if (m_ButtonImage != null)
+				m_ButtonImage.raycastTarget = m_IsInteractable;
 
 			m_IsInteractable = true;
 		}

@@ -3,12 +3,8 @@ using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using Game.Settings;
 using Game.Gameplay;
-using Game.VO;
 using System;
 using Game.Attributes;
-using Game.VO.Analytics;
-using Game.Events;
-using Game.Backend;
 
 namespace Game.GUI
 {

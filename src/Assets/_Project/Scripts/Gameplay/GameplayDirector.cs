@@ -125,7 +125,7 @@ namespace Game.Gameplay
             if (Lives >= MaxLives) return;
 
             ++Lives;
-            Messages.Send(MessageID.Player.LivesChanged, sender: true, data: null);
+            Messages.Send(MessageID.Player.LivesChanged, sender: true, param: null);
         }
 
         void OnDestroy()
@@ -209,7 +209,7 @@ namespace Game.Gameplay
             yield return new WaitForSeconds(1);
             
             SpawnManager.RespawnPlayer();
-            if (Difficulty.Type != EDifficulty.Baby) SpawnManager.RespawnEnemies();
+            if (Difficulty.Type != EDifficulty.Practice) SpawnManager.RespawnEnemies();
 
             ResetGameplay();
 
@@ -240,6 +240,7 @@ namespace Game.Gameplay
             MoneyManager = GetComponentInChildren<MoneyManager>();
             EmotesManager = GetComponentInChildren<EmotesManager>();
             EffectManager = GetComponentInChildren<EffectManager>();
+            TrapsManager = GetComponentInChildren<TrapsManager>();
             
             GenerateWishList();
 
@@ -249,6 +250,7 @@ namespace Game.Gameplay
             MoneyManager.Initialize(this);
             EmotesManager.Initialize(this);
             EffectManager.Initialize(this);
+            TrapsManager.Initialize(this);
             Player = SpawnManager.Player;
 
             MinWishesToFulfill = (int) (Wishlist.Count * Difficulty.MinWishesToFulfill);
@@ -290,7 +292,7 @@ namespace Game.Gameplay
             var message = m_Messages[0];
             m_Messages.RemoveAt(0);
             
-            Messages.Send(MessageID.Game.Message, this, data: message);
+            Messages.Send(MessageID.Game.Message, this, param: message);
         }
 
         private void LoadGameplayObjects()
@@ -384,7 +386,7 @@ namespace Game.Gameplay
             yield return new WaitForSeconds(1);
             
             SpawnManager.SpawnPlayer();
-            if (Difficulty.Type != EDifficulty.Baby) SpawnManager.SpawnEnemies();
+            if (Difficulty.Type != EDifficulty.Practice) SpawnManager.SpawnEnemies();
             
             startView.Close();
 

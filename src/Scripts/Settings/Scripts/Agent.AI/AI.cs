@@ -13,13 +13,6 @@ namespace Game.Gameplay.AI
         Despawn,
 	}
 
-	public enum EFactType
-	{
-		TargetVisual,
-		TargetObject,
-		TargetLost,
-	}
-
 	public enum ETargetType
 	{
 		None,

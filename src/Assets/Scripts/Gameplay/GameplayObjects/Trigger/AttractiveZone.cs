@@ -242,7 +242,7 @@ namespace Game.Gameplay
             if (IsFinished)
                 return false;
 
-            if (GameplayDirector.Difficulty.Type == GameplayDifficulty.Easy)
+            if (GameplayDirector.Difficulty.Type == EDifficulty.Easy)
                 return false;
 
             if (player.IsGhostMode)

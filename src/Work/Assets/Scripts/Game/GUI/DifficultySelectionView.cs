@@ -26,8 +26,8 @@ namespace Game.GUI
 			base.OnInitialize();
 
 			m_DifficultyItems = GetComponentsInChildren<DifficultyItem>();
-			m_ButtonStart  	  = GetComponentInChildren<Button>( "ButtonStart" );
-			m_ButtonBack   	  = GetComponentInChildren<Button>( "ButtonBack"  );
+			m_ButtonStart  	  = this.GetComponentInChildren<Button>( "ButtonStart" );
+			m_ButtonBack   	  = this.GetComponentInChildren<Button>( "ButtonBack"  );
 
 			m_ButtonStart .onClick.AddListener( new UnityAction( OnStartButtonClicked ) );
 			m_ButtonBack  .onClick.AddListener( new UnityAction( OnBackButtonClicked	 ) );

@@ -32,13 +32,13 @@ namespace Game.GUI
 			base.OnInitialize ();
 
 			// 奖章
-			RectTransform trophies = GetComponentInChildren<RectTransform>( "Trophies" );
+			RectTransform trophies = this.GetComponentInChildren<RectTransform>( "Trophies" );
 			m_Trophies = trophies.GetComponentsInChildren<SimpleToggleItem>();
 			
-			m_TextCounter 	  = GetComponentInChildren<Text>( "TextCounter" );
-			m_Button 		  = GetComponentInChildren<Button>( "Button" );
-			m_PlayTime 		  = GetComponentInChildren<Text>( "TextPlayTime" );
-			m_TextDifficulty  = GetComponentInChildren<Text>( "TextDifficulty" );
+			m_TextCounter 	  = this.GetComponentInChildren<Text>( "TextCounter" );
+			m_Button 		  = this.GetComponentInChildren<Button>( "Button" );
+			m_PlayTime 		  = this.GetComponentInChildren<Text>( "TextPlayTime" );
+			m_TextDifficulty  = this.GetComponentInChildren<Text>( "TextDifficulty" );
 
 			m_Button.onClick.AddListener( new UnityAction(OnButtonClicked) );
 		}

@@ -54,11 +54,11 @@ namespace Game.GUI
 		{
 			base.OnInitialize ();
 
-			m_ButtonClose 	= GetComponentInChildren<Button>( "ButtonClose" );
-			m_ButtonCancel 	= GetComponentInChildren<Button>( "ButtonCancel" );
-			m_TextTitle 	= GetComponentInChildren<Text>( "TextTitle" );
-			m_TextDescription = GetComponentInChildren<Text>( "TextDescription" );
-			m_ImageLoading 	= GetComponentInChildren<Image>( "ImageLoading" );
+			m_ButtonClose 	= this.GetComponentInChildren<Button>( "ButtonClose" );
+			m_ButtonCancel 	= this.GetComponentInChildren<Button>( "ButtonCancel" );
+			m_TextTitle 	= this.GetComponentInChildren<Text>( "TextTitle" );
+			m_TextDescription = this.GetComponentInChildren<Text>( "TextDescription" );
+			m_ImageLoading 	= this.GetComponentInChildren<Image>( "ImageLoading" );
 
 			Title = string.Empty;
 			Description = string.Empty;

@@ -30,8 +30,8 @@ namespace Game.GUI
 		{
 			base.OnInitialize ();
 
-			m_ButtonPlayAd = GetComponentInChildren<Button>( "ButtonPlayAd" );
-			m_ButtonCancel = GetComponentInChildren<Button>( "ButtonCancel" );
+			m_ButtonPlayAd = this.GetComponentInChildren<Button>( "ButtonPlayAd" );
+			m_ButtonCancel = this.GetComponentInChildren<Button>( "ButtonCancel" );
 
 			m_ButtonPlayAd.onClick.AddListener( new UnityAction( OnButtonStartAdClicked ) );
 			m_ButtonCancel.onClick.AddListener( new UnityAction( OnButtonExitAdClicked ) );

@@ -21,8 +21,8 @@ namespace Game.GUI
 		{
 			base.OnInitialize();
 
-			m_ButtonLater = GetComponentInChildren<Button>( "ButtonLater" );
-			m_ButtonRateUs = GetComponentInChildren<Button>( "ButtonRateUs" );
+			m_ButtonLater = this.GetComponentInChildren<Button>( "ButtonLater" );
+			m_ButtonRateUs = this.GetComponentInChildren<Button>( "ButtonRateUs" );
 
 			m_ButtonRateUs.onClick.AddListener( new UnityAction( OnButtonRateUsClicked ) );
 			m_ButtonLater.onClick.AddListener( new UnityAction( OnButtonLaterClicked ) );

@@ -26,13 +26,13 @@ namespace Game.GUI
 		{
 			base.OnInitialize();
                 
-			m_ButtonStart  	 = GetComponentInChildren<Button>( "ButtonStart"   );
-			m_ButtonStore 	 = GetComponentInChildren<Button>( "ButtonStore"   );
-			m_ButtonRateUs 	 = GetComponentInChildren<Button>( "ButtonRateUs"  );
-			m_ButtonInstagram= GetComponentInChildren<Button>( "ButtonInstagram");
-			m_ButtonTwitter  = GetComponentInChildren<Button>( "ButtonTwitter" );
-			m_ButtonFacebook = GetComponentInChildren<Button>( "ButtonFacebook" );
-			m_ButtonYouTube  = GetComponentInChildren<Button>( "ButtonYouTube"  );
+			m_ButtonStart  	 = this.GetComponentInChildren<Button>( "ButtonStart"   );
+			m_ButtonStore 	 = this.GetComponentInChildren<Button>( "ButtonStore"   );
+			m_ButtonRateUs 	 = this.GetComponentInChildren<Button>( "ButtonRateUs"  );
+			m_ButtonInstagram= this.GetComponentInChildren<Button>( "ButtonInstagram");
+			m_ButtonTwitter  = this.GetComponentInChildren<Button>( "ButtonTwitter" );
+			m_ButtonFacebook = this.GetComponentInChildren<Button>( "ButtonFacebook" );
+			m_ButtonYouTube  = this.GetComponentInChildren<Button>( "ButtonYouTube"  );
                               
 			m_ButtonStart	 .onClick.AddListener( new UnityAction( OnButtonStartClicked	 ) );
 			m_ButtonStore 	 .onClick.AddListener( new UnityAction( OnButtonStoreClicked	 ) );

@@ -1,0 +1,175 @@
+using Game.Settings;
+using UnityEngine;
+
+namespace Game.Gameplay
+{
+	public class ComponentPlayerController : AgentComponent
+	{
+		//-----------------------------------------------------------------
+		#region Constants
+		//-----------------------------------------------------------------
+
+		private const float MAX_PITCH = 80f;
+
+		private static readonly int AttackMeleeState = Animator.StringToHash("AttackMelee");
+		private static readonly int PickupHeavyObjectState = Animator.StringToHash("PickupHeavyObject");
+
+		#endregion
+
+		//-----------------------------------------------------------------
+		#region Fields
+		//-----------------------------------------------------------------
+
+		private Player m_Player;
+		private float m_Pitch;
+		private IEnterableObject m_LookObject;
+		private Vector3 m_ObjectBaseAngles;
+		private float m_ObjectPitch;
+		private float m_ObjectYaw;
+
+		#endregion
+
+		//-----------------------------------------------------------------
+		#region Public Methods
+		//-----------------------------------------------------------------
+
+		public void AttackMelee()
+		{
+			Owner.Animator.Play(AttackMeleeState, 0, 0f);
+		}
+
+		public void PlayPickukHeavyObjectAnimation()
+		{
+			Owner.Animator.Play(PickupHeavyObjectState, 0, 0f);
+		}
+
+		// Levels the view: the body keeps its facing, the camera holder looks straight ahead.
+		public void ResetRotation()
+		{
+			m_Pitch = 0f;
+			m_Player.CameraHolder.localRotation = Quaternion.identity;
+		}
+
+		#endregion
+
+		//-----------------------------------------------------------------
+		#region AgentComponent Implementation
+		//-----------------------------------------------------------------
+
+		protected override void OnInitialize(Agent agent)
+		{
+			base.OnInitialize(agent);
+			m_Player = agent as Player;
+		}
+
+		protected override void OnSpawn(Agent agent)
+		{
+			base.OnSpawn(agent);
+			ResetRotation();
+		}
+
+		protected override void OnRespawned(Agent agent)
+		{
+			base.OnRespawned(agent);
+			ResetRotation();
+		}
+
+		protected override void OnUpdate(float deltaTime)
+		{
+			base.OnUpdate(deltaTime);
+
+			if (!m_Player.GameplayDirector.IsGameRunning)
+			{
+				return;
+			}
+			if (m_Player.IsParalyzed)
+			{
+				return;
+			}
+
+			UpdateLook();
+			UpdateMovement(deltaTime);
+		}
+
+		#endregion
+
+		//-----------------------------------------------------------------
+		#region Internal Implementation
+		//-----------------------------------------------------------------
+
+		private void UpdateLook()
+		{
+			float sensitivity = m_Player.GameplayDirector.LookSensitivity;
+			float yaw = Input.GetAxis("Mouse X") * sensitivity;
+			float pitch = -Input.GetAxis("Mouse Y") * sensitivity;
+
+			IEnterableObject inObject = m_Player.InObject;
+			if (inObject != m_LookObject)
+			{
+				m_LookObject = inObject;
+				m_ObjectPitch = 0f;
+				m_ObjectYaw = 0f;
+				if (inObject != null)
+				{
+					m_ObjectBaseAngles = inObject.CameraHolder.localRotation.eulerAngles;
+				}
+			}
+
+			if (inObject == null)
+			{
+				TurnBody(yaw);
+				m_Pitch = Mathf.Clamp(m_Pitch + pitch, -MAX_PITCH, MAX_PITCH);
+				m_Player.CameraHolder.localRotation = Quaternion.Euler(m_Pitch, 0f, 0f);
+				return;
+			}
+
+			// Inside an object the camera sits on the object's holder: pitch within its limits;
+			// yaw turns the body if the object moves with the player, else the holder.
+			if (inObject.CanMove)
+			{
+				TurnBody(yaw);
+			}
+			else
+			{
+				m_ObjectYaw += yaw;
+			}
+			FloatRange limits = inObject.VerticalLookMax;
+			m_ObjectPitch = Mathf.Clamp(m_ObjectPitch + pitch, limits.Min, limits.Max);
+			inObject.CameraHolder.localRotation = Quaternion.Euler(m_ObjectBaseAngles.x + m_ObjectPitch, m_ObjectBaseAngles.y + m_ObjectYaw, m_ObjectBaseAngles.z);
+		}
+
+		private void TurnBody(float yaw)
+		{
+			if (yaw == 0f)
+			{
+				return;
+			}
+			float bodyYaw = transform.rotation.eulerAngles.y + yaw;
+			transform.rotation = Quaternion.Euler(0f, bodyYaw, 0f);
+		}
+
+		private void UpdateMovement(float deltaTime)
+		{
+			IEnterableObject inObject = m_Player.InObject;
+			if (inObject != null && !inObject.CanMove)
+			{
+				return;
+			}
+
+			Vector3 input = new Vector3(Input.GetAxis("Horizontal"), 0f, Input.GetAxis("Vertical"));
+			if (input.magnitude > 1f)
+			{
+				input = input.normalized;
+			}
+
+			PlayerSettings settings = m_Player.GameplayDirector.GameSettings.Player;
+			float speed = m_Player.IsCrouching ? settings.CrouchSpeed : settings.WalkSpeed;
+			speed *= 1f + m_Player.Attributes.MovementSpeed.Value;
+
+			Vector3 motion = transform.rotation * input * (speed * deltaTime);
+			m_Player.CharacterController.Move(motion);
+		}
+
+		#endregion
+	}
+}

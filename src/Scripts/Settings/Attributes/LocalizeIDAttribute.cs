@@ -1,0 +1,9 @@
+using System;
+
+namespace Game.Attributes
+{
+	[AttributeUsage(AttributeTargets.Field)]
+	public class LocalizeIDAttribute : Attribute
+	{
+	}
+}

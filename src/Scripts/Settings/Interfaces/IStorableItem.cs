@@ -1,0 +1,6 @@
+namespace Game.Gameplay
+{
+	public interface IStorableItem
+	{
+	}
+}

@@ -1,0 +1,23 @@
+using UnityEngine;
+
+namespace Game.Gameplay
+{
+	public class MoneyManager : GameplayManager
+	{
+		[SerializeField]
+		private Money m_Prefab;
+
+		[SerializeField]
+		private float m_VerticalOffset;
+
+		[SerializeField]
+		private float m_Force;
+
+		public void PlaceMoneyFor(Pickup pickup)
+		{
+			var money = Object.Instantiate(m_Prefab, transform);
+			money.SetActive(true);
+			money.Place(pickup, m_VerticalOffset, m_Force);
+		}
+	}
+}

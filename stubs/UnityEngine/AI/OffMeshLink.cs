@@ -1,0 +1,17 @@
+// Stand-in for Unity's UnityEngine.AI OffMeshLink and OffMeshLinkData (the engine is absent here): a link the code can enable or disable; agents walk straight lines and never stand on one.
+namespace UnityEngine.AI
+{
+	public class OffMeshLink : Behaviour
+	{
+	}
+
+	public struct OffMeshLinkData
+	{
+		private Vector3 m_EndPos;
+
+		public Vector3 endPos
+		{
+			get { return m_EndPos; }
+		}
+	}
+}

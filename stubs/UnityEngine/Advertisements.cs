@@ -1,0 +1,10 @@
+// Stand-in for Unity Ads' UnityEngine.Advertisements.ShowResult (the ads package is absent here): the result of showing an ad.
+namespace UnityEngine.Advertisements
+{
+	public enum ShowResult
+	{
+		Failed = 0,
+		Skipped = 1,
+		Finished = 2
+	}
+}

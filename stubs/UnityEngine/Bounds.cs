@@ -1,0 +1,54 @@
+// Stand-in for Unity's UnityEngine.Bounds (the engine is absent here): an axis-aligned box value.
+using System;
+
+namespace UnityEngine
+{
+	[Serializable]
+	public struct Bounds
+	{
+		// serialized like Unity's (center and extents)
+		[SerializeField] private Vector3 m_Center;
+		[SerializeField] private Vector3 m_Extents;
+
+		public Bounds(Vector3 center, Vector3 size)
+		{
+			m_Center = center;
+			m_Extents = size * 0.5f;
+		}
+
+		public Vector3 center
+		{
+			get { return m_Center; }
+			set { m_Center = value; }
+		}
+
+		public Vector3 size
+		{
+			get { return m_Extents * 2f; }
+			set { m_Extents = value * 0.5f; }
+		}
+
+		public Vector3 extents
+		{
+			get { return m_Extents; }
+			set { m_Extents = value; }
+		}
+
+		public Vector3 min
+		{
+			get { return m_Center - m_Extents; }
+		}
+
+		public Vector3 max
+		{
+			get { return m_Center + m_Extents; }
+		}
+
+		public bool Contains(Vector3 point)
+		{
+			Vector3 lo = min;
+			Vector3 hi = max;
+			return point.x >= lo.x && point.x <= hi.x && point.y >= lo.y && point.y <= hi.y && point.z >= lo.z && point.z <= hi.z;
+		}
+	}
+}
