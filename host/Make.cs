@@ -130,7 +130,7 @@ namespace Host
 				}
 				foreach (var field in type.GetFields(k_Fields))
 				{
-					if (field.IsInitOnly || field.IsNotSerialized || !(field.IsPublic || field.IsDefined(typeof(SerializeField), false)))
+					if (field.IsInitOnly || !(field.IsPublic || field.IsDefined(typeof(SerializeField), false)))
 					{
 						continue;
 					}

@@ -16,6 +16,8 @@ namespace Host
 	{
 		public static int Main(string[] args)
 		{
+			// a fixed seed: the same typed input plays the same game
+			UnityEngine.Random.InitState(1);
 			GameHost.Start(Path.Combine(AppContext.BaseDirectory, "PlayerPrefs.json"));
 			Console.WriteLine(GameHost.Command("screen"));
 
@@ -249,14 +251,14 @@ namespace Host
 				text.Append("hud: ").Append(Hud()).Append('\n');
 				var player = director.Player;
 				text.AppendFormat(CultureInfo.InvariantCulture, "player: at ({0:0.0}, {1:0.0}) facing {2:0}°{3}{4}{5}{6}\n",
-					player.Position.x, player.Position.z, player.transform.eulerAngles.y,
+					player.Position.x, player.Position.z, player.transform.rotation.eulerAngles.y,
 					player.gameObject.activeInHierarchy ? string.Empty : " (not spawned)",
 					player.IsHidden ? " hidden" : string.Empty, player.IsCrouching ? " crouching" : string.Empty,
 					player.IsParalyzed ? " caught" : string.Empty);
 				foreach (var enemy in director.Enemies)
 				{
 					text.AppendFormat(CultureInfo.InvariantCulture, "robot: at ({0:0.0}, {1:0.0}) facing {2:0}°{3}\n",
-						enemy.Position.x, enemy.Position.z, enemy.transform.eulerAngles.y, enemy.IsPursuit ? " chasing" : string.Empty);
+						enemy.Position.x, enemy.Position.z, enemy.transform.rotation.eulerAngles.y, enemy.IsPursuit ? " chasing" : string.Empty);
 				}
 			}
 			return text.ToString().TrimEnd('\n');

@@ -74,8 +74,16 @@ namespace Host
 		// The level on a plane (x right, z ahead; the player spawns at the origin facing +z). Walk area, north:
 		//   player spawn (0,0); wish spots: Teddy (0,4), Vase (-4,4), Watch (-8,4); Hammer (-12,4); Key (-16,4);
 		//   Radar (-20,4), DecoyKit (-24,4) (forced); coins (12,4) (14,4) (16,4); wardrobe (4,4); exit (8,4);
-		//   robot spawn (0,30) facing -z, patrol waypoints (-5,32) (5,32), emote point (10,34).
-		// Every other level object stands south of the spawn (z -10 .. -30), off the walk.
+		//   alarm zone (lasers, 2x2) (2,14); robot spawn (0,34) facing -z, patrolling to (0,44) and back; from Normal a
+		//   second robot at (-12,34) patrolling to (-12,44), on Hard a third at (12,34) to (12,44); emote point (20,40).
+		// Every other level object stands south of the spawn, off the walk (x from -25 to 30, 5 apart):
+		//   z -10: door, locked chest (key), animated object, cannon, car ride, hanging object, poker table, rocket launch
+		//          (blocks the watch), VIP shaft doors (key), remote switch (-> remote door at z -12), key listener;
+		//   z -16: security panel, security camera (its trigger at z -13), boost machine, UFO, secret room, noise maker,
+		//          hanging noise maker, pushable box;
+		//   z -22: scare trap (-> scary doll, falling shelf at z -26), teleport zone (-> point at z -30), script activator
+		//          (-> NPC spawn at z -26), on-demand robot trigger (-> spawn at z -28), moving platform, game zone with the
+		//          dungeon (hanging body), crouch zone, hiding place (area spot), hiding box.
 		public static void BuildLevel()
 		{
 			var scene = Go("Scene", null, 0f, 0f, 0f, typeof(GameScene));
@@ -88,12 +96,11 @@ namespace Host
 
 			// spawn points and waypoints
 			Spawn<PlayerSpawnPoint>(gd, "PlayerSpawn", 0f, 0f, "Agent.Player");
-			var patrolA = Go("PatrolA", gd, -5f, 0f, 32f, typeof(PatrolWaypoint));
-			var patrolB = Go("PatrolB", gd, 5f, 0f, 32f, typeof(PatrolWaypoint));
-			var robotSpawn = Spawn<EnemySpawnPoint>(gd, "RobotSpawn", 0f, 30f, "Agent.Robot");
-			robotSpawn.transform.forward = Vector3.back;
-			Set(robotSpawn, "m_PatrolWaypoints", new[] { Get<PatrolWaypoint>(patrolA), Get<PatrolWaypoint>(patrolB) });
-			var emote = Go("EmotePoint", gd, 10f, 0f, 34f, typeof(EmotePoint)).GetComponent<EmotePoint>();
+			Robot(gd, "RobotSpawn", 0f);
+			// more robots from Normal (2) and on Hard (3): their spawn points are on or off by difficulty
+			Robot(DifficultyItem(gd, "NormalAndHarder", EDifficulty.Normal, EDifficulty.Hard), "Robot2Spawn", -12f);
+			Robot(DifficultyItem(gd, "HardOnly", EDifficulty.Hard, EDifficulty.Hard), "Robot3Spawn", 12f);
+			var emote = Go("EmotePoint", gd, 20f, 0f, 40f, typeof(EmotePoint)).GetComponent<EmotePoint>();
 			Set(emote, "m_Data", new EmoteData { EmoteID = "Emote.Chat", Duration = new FloatRange(3f, 5f), ReuseTime = new FloatRange(20f, 40f) });
 
 			ItemSpot<ItemSpawnPoint>(gd, "SpotTeddy", 0f, 4f, "Item.Teddy");
@@ -176,8 +183,8 @@ namespace Host
 			Set(remoteDoor, "m_IsRemotelyControledItem", true);
 			var remoteSwitch = Interactive<InteractiveObject>(gd, "RemoteSwitch", 20f, -10f);
 			Set(remoteSwitch, "m_RemotelyControlledItems", new InteractiveObject[] { remoteDoor });
-			var listener = Interactive<PickupListenerInteractiveObject>(gd, "RadarListener", 25f, -10f);
-			Set(listener, "m_ActivationItemID", "InventoryItem.Radar");
+			var listener = Interactive<PickupListenerInteractiveObject>(gd, "KeyListener", 25f, -10f);
+			Set(listener, "m_ActivationItemID", "InventoryItem.Key");
 			var light = Go("Light", listener.gameObject, 0f, 2f, 0f);
 			light.SetActive(false);
 			Set(listener, "m_ObjectsToActivate", new[] { light });
@@ -213,7 +220,7 @@ namespace Host
 			Box(pushable, 1f, 1f, 1f);
 			pushable.AddComponent<Rigidbody>();
 			Set(Get<PushableItem>(pushable), "m_Sound", Clip("Push"));
-			var alarm = Zone<AttractiveZone>(gd, "AlarmZone", 15f, -16f);
+			var alarm = Zone<AttractiveZone>(gd, "AlarmZone", 2f, 14f);
 			alarm.gameObject.AddComponent<AudioSource>();
 			Set(alarm, "m_Sounds", Sounds("Alarm"));
 			Set(alarm, "m_CanBeDisabled", true);
@@ -250,13 +257,14 @@ namespace Host
 			Set(onDemand, "m_IsOnDemand", true);
 			Set(Zone<TriggerAgentSpawn>(gd, "RobotTrigger", 0f, -22f), "m_SpawnPoint", onDemand);
 
-			var zone = Go("GameZone", gd, 5f, 0f, -22f, typeof(GameZone));
-			Set(Get<GameZone>(zone), "m_Bounds", new Bounds(Vector3.zero, new Vector3(4f, 4f, 4f)));
-			Go("ZoneProps", zone);
 			Zone<AttachTransformZone>(gd, "MovingPlatform", 10f, -22f);
-			var dungeon = Zone<DungeonAnimatedZone>(gd, "DungeonZone", 15f, -22f, 4f);
+			// the dungeon is culled by its game zone: inactive until the player is inside the zone's bounds
+			var zone = Go("GameZone", gd, 15f, 0f, -22f, typeof(GameZone));
+			Set(Get<GameZone>(zone), "m_Bounds", new Bounds(Vector3.zero, new Vector3(6f, 4f, 6f)));
+			var dungeon = Zone<DungeonAnimatedZone>(zone, "DungeonZone", 0f, 0f, 4f);
 			var body = Go("HangingBody", dungeon.gameObject, 0f, 2f, 0f, typeof(Animator), typeof(HangingBody));
 			Box(body, 0.5f, 1f, 0.5f, true);
+			dungeon.gameObject.SetActive(false);
 			Zone<CrouchZone>(gd, "CrouchZone", 20f, -22f);
 
 			var place = Zone<HidingPlace>(gd, "HidingPlace", 25f, -22f);
@@ -270,6 +278,24 @@ namespace Host
 			Set(hidingBox, "m_UsingState", Go("UsingState", box));
 			Set(hidingBox, "m_PlacedState", Go("PlacedState", box));
 			Set(hidingBox, "m_Sound", Clip("Box"));
+		}
+
+		private static GameObject DifficultyItem(GameObject parent, string name, EDifficulty min, EDifficulty max)
+		{
+			var item = Go(name, parent, 0f, 0f, 0f, typeof(DifficultyControlledItem));
+			Set(Get<DifficultyControlledItem>(item), "m_MinDifficulty", min);
+			Set(Get<DifficultyControlledItem>(item), "m_MaxDifficulty", max);
+			return item;
+		}
+
+		// A robot spawn at (x,34) facing -z that patrols between (x,44) and (x,34).
+		private static void Robot(GameObject parent, string name, float x)
+		{
+			var spawn = Spawn<EnemySpawnPoint>(parent, name, x, 34f, "Agent.Robot");
+			spawn.transform.forward = Vector3.back;
+			Set(spawn, "m_PatrolWaypoints", new[] {
+				Go(name + "PatrolA", parent, x, 0f, 44f, typeof(PatrolWaypoint)).GetComponent<PatrolWaypoint>(),
+				Go(name + "PatrolB", parent, x, 0f, 34f, typeof(PatrolWaypoint)).GetComponent<PatrolWaypoint>() });
 		}
 
 		private static T Spawn<T>(GameObject parent, string name, float x, float z, string agentID) where T : AgentSpawnPoint
@@ -343,12 +369,14 @@ namespace Host
 			Ui("ImageFill", ability, typeof(Image));
 			Set(Get<HUDAbilityControl>(ability), "m_TweenCooldownEnd", Ui("TweenCooldownEnd", ability, typeof(TweenSequence)).GetComponent<TweenSequence>());
 			Set(Get<HUDAbilityControl>(ability), "m_TweenCanNotUse", Ui("TweenCanNotUse", ability, typeof(TweenSequence)).GetComponent<TweenSequence>());
+			ability.SetActive(false);
 
 			var radar = Ui("HUDRadar", hud, typeof(HUDRadar));
 			var radarItem = Ui("HUDRadarItem", radar, typeof(TweenTransforms), typeof(HUDRadarItem));
 			Ui("TextDistance", radarItem, typeof(Text));
 			Set(Get<HUDRadarItem>(radarItem), "m_TweenStart", Get<TweenTransforms>(radarItem));
 			Set(Get<HUDRadarItem>(radarItem), "m_TweenEnd", new[] { Get<TweenTransforms>(radarItem) });
+			radarItem.SetActive(false);
 
 			var boosts = Ui("HUDBoosts", hud, typeof(HUDBoostsControl));
 			var boostItem = Ui("HUDBoostItem", Ui("Frame", boosts), typeof(TweenTransforms), typeof(HUDBoostItemControl));
@@ -356,6 +384,7 @@ namespace Host
 			Ui("TextTime", boostItem, typeof(Text));
 			Set(Get<HUDBoostItemControl>(boostItem), "m_TweenShow", Get<TweenTransforms>(boostItem));
 			Set(Get<HUDBoostItemControl>(boostItem), "m_TweenHide", Get<TweenTransforms>(boostItem));
+			boostItem.SetActive(false);
 
 			var coins = Ui("HUDCoinCounter", hud, typeof(HUDItemCounter));
 			Set(Get<HUDItemCounter>(coins), "m_ItemID", "InventoryItem.Coin");
@@ -384,7 +413,9 @@ namespace Host
 			Ui("ImageInteraction", crosshair, typeof(Image));
 
 			Ui("TextMessage", Ui("HUDMessage", hud, typeof(HUDMessageControl)), typeof(Text));
-			Buttons(Ui("HUDDrop", hud, typeof(HUDDropControl)), "ButtonDrop");
+			var drop = Ui("HUDDrop", hud, typeof(HUDDropControl));
+			Buttons(drop, "ButtonDrop");
+			drop.SetActive(false); // shown when an item is taken (InGameScreen.OnItemTaken)
 			Buttons(Ui("HUDAttack", hud, typeof(HUDAttackControl)), "ButtonAttack");
 			Ui("Progress", Ui("HUDTrapEscape", hud, typeof(HUDTrapEscapeControl)), typeof(Image));
 
@@ -494,6 +525,12 @@ namespace Host
 			Ui("ImageBoost", offer, typeof(Image));
 			Ui("TextDescription", offer, typeof(Text));
 			Ui("TextTitle", offer, typeof(LocalizedText));
+
+			// views are saved closed; Frontend opens them
+			foreach (var view in frontend.GetComponentsInChildren<View>(true))
+			{
+				view.gameObject.SetActive(false);
+			}
 		}
 
 		#endregion

@@ -5,11 +5,11 @@ using System;
 
 namespace UnityEngine
 {
-	public class AndroidJavaObject : IDisposable
+	public class AndroidJavaObject
 	{
 		internal readonly string m_ClassName;
 
-		internal AndroidJavaObject(string className, bool log)
+		internal AndroidJavaObject(string className)
 		{
 			m_ClassName = className;
 		}
@@ -23,7 +23,7 @@ namespace UnityEngine
 		{
 			if (typeof(AndroidJavaObject).IsAssignableFrom(typeof(T)))
 			{
-				return (T)(object)new AndroidJavaObject(className + "." + memberName, false);
+				return (T)(object)new AndroidJavaObject(className + "." + memberName);
 			}
 			return default(T);
 		}
@@ -50,15 +50,11 @@ namespace UnityEngine
 			Debug.Log("AndroidJava: " + m_ClassName + "." + fieldName);
 			return Answer<FieldType>(m_ClassName, fieldName);
 		}
-
-		public void Dispose()
-		{
-		}
 	}
 
 	public class AndroidJavaClass : AndroidJavaObject
 	{
-		public AndroidJavaClass(string className) : base(className, true)
+		public AndroidJavaClass(string className) : base(className)
 		{
 		}
 	}

@@ -25,12 +25,9 @@ namespace UnityEngine
 
 	public class Material : Object
 	{
-		// no rendering here: the offset is kept for whoever reads it back
-		private readonly System.Collections.Generic.Dictionary<string, Vector2> m_TextureOffsets = new System.Collections.Generic.Dictionary<string, Vector2>();
-
+		// nothing is drawn here, so a texture offset has no effect
 		public void SetTextureOffset(string name, Vector2 value)
 		{
-			m_TextureOffsets[name] = value;
 		}
 	}
 }

@@ -136,6 +136,8 @@ namespace UnityEngine
 				return rect;
 			}
 			Component component = (Component)Activator.CreateInstance(componentType, true);
+			// as Unity's serializer does: no serialized array, list or [Serializable] class field is left null
+			JsonAssetReader.FillDefaults(component, 0);
 			AttachComponent(component);
 			return component;
 		}

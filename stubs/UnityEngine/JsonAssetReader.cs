@@ -206,7 +206,7 @@ namespace UnityEngine
 			}
 		}
 
-		private static void FillDefaults(object target, int depth)
+		internal static void FillDefaults(object target, int depth)
 		{
 			if (depth >= k_MaxDepth)
 			{

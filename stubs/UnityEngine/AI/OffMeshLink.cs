@@ -7,11 +7,6 @@ namespace UnityEngine.AI
 
 	public struct OffMeshLinkData
 	{
-		private Vector3 m_EndPos;
-
-		public Vector3 endPos
-		{
-			get { return m_EndPos; }
-		}
+		public Vector3 endPos { get; }
 	}
 }
