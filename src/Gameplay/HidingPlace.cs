@@ -98,6 +98,7 @@ namespace Game.Gameplay
             if (!other.CompareTag("Player"))
                 return;
 
+            Player = m_Director.Player;
             Messages.Send(MessageID.HidingPlace.AreaEnter, this);
         }
 
@@ -107,6 +108,7 @@ namespace Game.Gameplay
                 return;
 
             Messages.Send(MessageID.HidingPlace.AreaLeave, this);
+            Player = null;
         }
 
         private void OnDrawGizmos()

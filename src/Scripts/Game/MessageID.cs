@@ -198,8 +198,8 @@ namespace Game
                 return;
             }
 
-            var subscribers = messageData.Subscribers;
-            for (int i = 0; i < subscribers.Count; i++)
+            var subscribers = messageData.Subscribers.ToArray(); // a receiver may unsubscribe while it is called
+            for (int i = 0; i < subscribers.Length; i++)
             {
                 subscribers[i].Callback(sender, param);
             }

@@ -1,0 +1,91 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	// Jobs 11-13: the exit and the success view; the pause button and the options; the wish-list panel.
+	public class InGameViewsTests
+	{
+		private static void Face(float x, float z)
+		{
+			Play.Teleport(x, z - 1.2f);
+			Play.Wait(0.5f);
+		}
+
+		private static string Views()
+		{
+			return Play.Screen().Split('\n').First(line => line.StartsWith("views:"));
+		}
+
+		// Job 11
+		[Fact]
+		public void ExitIsBlockedUntilEnoughWishesThenSucceeds()
+		{
+			Play.Round();
+			Face(8f, 4f);
+			Play.Do("click ButtonInteract");
+			Assert.DoesNotContain("GameSuccessView", Views());
+			Assert.Contains("Text \"2\"", Play.Screen()); // the hint: wishes still needed
+
+			foreach (float x in new[] { 0f, -4f })
+			{
+				Face(x, 4f);
+				Play.Do("click ButtonPickup");
+			}
+			Face(8f, 4f);
+			Play.Do("click ButtonInteract");
+			Play.Wait(0.5f);
+			string screen = Play.Screen();
+			Assert.Contains("GameSuccessView", screen);
+			Assert.Contains("TextPlayTime", screen);
+			Assert.Contains("TextCounter", screen);
+
+			Play.Do("click Button");
+			Play.Wait(5.5f);
+			Assert.Contains("StartView", Views());
+		}
+
+		// Job 12
+		[Fact]
+		public void PauseOpensOptionsThatKeepSettings()
+		{
+			var director = Play.Round();
+			Play.Do("click ButtonPause");
+			Assert.Contains("OptionsView", Views());
+			Assert.Equal(0f, Time.timeScale);
+
+			float music = director.MusicVolume;
+			float sensitivity = director.LookSensitivity;
+			Play.Do("click ButtonMusicUp");
+			Play.Do("click ButtonSensitivityUp");
+			Assert.Equal(music + 0.1f, PlayerPrefs.GetFloat("Music"), 3);
+			Assert.True(director.LookSensitivity > sensitivity);
+			Assert.Contains(new[] { "TouchLookSensitivity", "MouseLookSensitivity" }, key => PlayerPrefs.GetFloat(key, -1f) == director.LookSensitivity);
+
+			Play.Do("click ButtonResume");
+			Assert.DoesNotContain("OptionsView", Views());
+			Assert.Equal(1f, Time.timeScale);
+
+			Play.Do("click ButtonPause");
+			Play.Do("click ButtonExitGame");
+			Assert.Contains("ExitGameView", Views());
+			Play.Do("click ButtonExit");
+			Play.Wait(1f);
+			Assert.Contains("StartView", Views());
+		}
+
+		// Job 13
+		[Fact]
+		public void WishCounterOpensWishListAndInventory()
+		{
+			Play.Round();
+			Play.Do("click HUDWishCounter");
+			Assert.Contains("PauseView", Views());
+			Assert.Equal(3, Object.FindObjectsOfType<Game.GUI.WishListItemControl>().Length);
+			Assert.NotNull(Play.Find<Game.GUI.InventoryControl>());
+			Play.Do("click ButtonClose");
+			Assert.DoesNotContain("PauseView", Views());
+		}
+	}
+}
