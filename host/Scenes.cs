@@ -193,6 +193,7 @@ namespace Host
 			// row z = -16: security, machines, secrets, noise makers, alarm zone
 			Interactive<SecurityControlInteractiveObject>(gd, "SecurityPanel", -25f, -16f, 5004);
 			var securityCamera = Go("SecurityCamera", gd, -20f, 3f, -16f, typeof(AudioSource), typeof(SecurityCamera));
+			Get<AudioSource>(securityCamera).clip = Clip("Camera.Alarm");
 			var rotator = Go("Rotator", securityCamera);
 			Set(Get<SecurityCamera>(securityCamera), "m_Rotator", rotator.transform);
 			Set(Get<SecurityCamera>(securityCamera), "m_SensorActive", Go("SensorActive", rotator));
@@ -230,6 +231,7 @@ namespace Host
 			// row z = -22: scare trap, teleport, scripted NPC, on-demand robot, zones, hiding spots
 			var scary = Go("ScaryDoll", gd, -22f, 0f, -26f, typeof(Animator), typeof(AudioSource), typeof(AnimatedScaryObject));
 			Set(Get<AnimatedScaryObject>(scary), "m_Duration", new FloatRange(2f, 3f));
+			Set(Get<AnimatedScaryObject>(scary), "m_Sounds", new ScaryObject.Sounds { m_ActivationSound = Clip("Scary.Doll") });
 			var physical = Go("FallingShelf", gd, -28f, 0f, -26f, typeof(PhysicalScaryObject));
 			physical.AddComponent<Rigidbody>().isKinematic = true;
 			Go("ForcePoint", physical, 0f, 1f, 1f, typeof(ForcePoint));
@@ -246,8 +248,8 @@ namespace Host
 			var npcSpawn = Spawn<NPCSpawnPoint>(gd, "NPCSpawn", -5f, -26f, "Agent.NPC");
 			var npcTarget = Go("NPCTarget", gd, -8f, 0f, -28f);
 			Set(npcSpawn, "m_ScriptData", new AIScriptDataList { Data = new[] {
-				new AIScriptCommandData { Type = ECommandType.GoTo, Destination = npcTarget.transform, Speed = 1.5f },
-				new AIScriptCommandData { Type = ECommandType.Wait, Duration = 2f },
+				new AIScriptCommandData { Type = ECommandType.GoTo, Destination = npcTarget.transform, Speed = 1.5f, Duration = -1f },
+				new AIScriptCommandData { Type = ECommandType.Idle, Duration = 2f },
 				new AIScriptCommandData { Type = ECommandType.Despawn } } });
 			var activator = Zone<ScriptActivator>(gd, "ScriptActivator", -5f, -22f);
 			Set(activator, "m_SpawnPoints", new[] { npcSpawn });

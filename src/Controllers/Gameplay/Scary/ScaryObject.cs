@@ -96,6 +96,8 @@ namespace Game.Gameplay
         /// </summary>
         void IGameplayObject.Initialize(GameplayDirector director)
         {
+            m_Director = director;
+            m_AudioSource = GetComponent<AudioSource>();
             OnInitialize();
             m_IsInitialized = true;
         }

@@ -26,6 +26,7 @@ namespace Game.Gameplay
 		private Vector3 m_ObjectBaseAngles;
 		private float m_ObjectPitch;
 		private float m_ObjectYaw;
+		private Trap m_Trap;
 
 		#endregion
 
@@ -60,6 +61,13 @@ namespace Game.Gameplay
 		{
 			base.OnInitialize(agent);
 			m_Player = agent as Player;
+			Messages.Subscribe(MessageID.Trap.Triggered, this, OnTrapTriggered);
+		}
+
+		protected override void OnDeinitialize(Agent agent)
+		{
+			Messages.Unsubscribe(MessageID.Trap.Triggered, this, OnTrapTriggered);
+			base.OnDeinitialize(agent);
 		}
 
 		protected override void OnSpawn(Agent agent)
@@ -72,6 +80,7 @@ namespace Game.Gameplay
 		{
 			base.OnRespawned(agent);
 			ResetRotation();
+			m_Trap = null;
 		}
 
 		protected override void OnUpdate(float deltaTime)
@@ -138,6 +147,21 @@ namespace Game.Gameplay
 			inObject.CameraHolder.localRotation = Quaternion.Euler(m_ObjectBaseAngles.x + m_ObjectPitch, m_ObjectBaseAngles.y + m_ObjectYaw, m_ObjectBaseAngles.z);
 		}
 
+		// Unity sends OnControllerColliderHit to the controller's own object only: pass it on to the pushable item run into.
+		private void OnControllerColliderHit(ControllerColliderHit hit)
+		{
+			PushableItem item = hit.gameObject.GetComponent<PushableItem>();
+			if (item != null)
+			{
+				item.OnControllerColliderHit(hit);
+			}
+		}
+
+		private void OnTrapTriggered(object sender, object data)
+		{
+			m_Trap = sender as Trap;
+		}
+
 		private void TurnBody(float yaw)
 		{
 			if (yaw == 0f)
@@ -152,6 +176,11 @@ namespace Game.Gameplay
 		{
 			IEnterableObject inObject = m_Player.InObject;
 			if (inObject != null && !inObject.CanMove)
+			{
+				return;
+			}
+			// A trap that caught the player holds him until it is gone (escaped with HUDTrapEscapeControl, or expired).
+			if (m_Trap != null && m_Trap.IsActive && m_Trap.Victim == m_Player)
 			{
 				return;
 			}

@@ -22,7 +22,7 @@ namespace Game.Gameplay
             m_AudioSource = GetComponent<AudioSource>();
         }
 
-        private void OnControllerColliderHit(ControllerColliderHit hit)
+        internal void OnControllerColliderHit(ControllerColliderHit hit)
         {
             Debug.Log("Hit " + hit.gameObject.name);
 
