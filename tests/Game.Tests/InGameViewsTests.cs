@@ -7,33 +7,22 @@ namespace Game.Tests
 	// Jobs 11-13: the exit and the success view; the pause button and the options; the wish-list panel.
 	public class InGameViewsTests
 	{
-		private static void Face(float x, float z)
-		{
-			Play.Teleport(x, z - 1.2f);
-			Play.Wait(0.5f);
-		}
-
-		private static string Views()
-		{
-			return Play.Screen().Split('\n').First(line => line.StartsWith("views:"));
-		}
-
 		// Job 11
 		[Fact]
 		public void ExitIsBlockedUntilEnoughWishesThenSucceeds()
 		{
 			Play.Round();
-			Face(8f, 4f);
+			Play.Face(8f, 4f);
 			Play.Do("click ButtonInteract");
-			Assert.DoesNotContain("GameSuccessView", Views());
+			Assert.DoesNotContain("GameSuccessView", Play.Line("views"));
 			Assert.Contains("Text \"2\"", Play.Screen()); // the hint: wishes still needed
 
 			foreach (float x in new[] { 0f, -4f })
 			{
-				Face(x, 4f);
+				Play.Face(x, 4f);
 				Play.Do("click ButtonPickup");
 			}
-			Face(8f, 4f);
+			Play.Face(8f, 4f);
 			Play.Do("click ButtonInteract");
 			Play.Wait(0.5f);
 			string screen = Play.Screen();
@@ -43,7 +32,7 @@ namespace Game.Tests
 
 			Play.Do("click Button");
 			Play.Wait(5.5f);
-			Assert.Contains("StartView", Views());
+			Assert.Contains("StartView", Play.Line("views"));
 		}
 
 		// Job 12
@@ -52,7 +41,7 @@ namespace Game.Tests
 		{
 			var director = Play.Round();
 			Play.Do("click ButtonPause");
-			Assert.Contains("OptionsView", Views());
+			Assert.Contains("OptionsView", Play.Line("views"));
 			Assert.Equal(0f, Time.timeScale);
 
 			float music = director.MusicVolume;
@@ -64,15 +53,15 @@ namespace Game.Tests
 			Assert.Contains(new[] { "TouchLookSensitivity", "MouseLookSensitivity" }, key => PlayerPrefs.GetFloat(key, -1f) == director.LookSensitivity);
 
 			Play.Do("click ButtonResume");
-			Assert.DoesNotContain("OptionsView", Views());
+			Assert.DoesNotContain("OptionsView", Play.Line("views"));
 			Assert.Equal(1f, Time.timeScale);
 
 			Play.Do("click ButtonPause");
 			Play.Do("click ButtonExitGame");
-			Assert.Contains("ExitGameView", Views());
+			Assert.Contains("ExitGameView", Play.Line("views"));
 			Play.Do("click ButtonExit");
 			Play.Wait(1f);
-			Assert.Contains("StartView", Views());
+			Assert.Contains("StartView", Play.Line("views"));
 		}
 
 		// Job 13
@@ -81,11 +70,11 @@ namespace Game.Tests
 		{
 			Play.Round();
 			Play.Do("click HUDWishCounter");
-			Assert.Contains("PauseView", Views());
+			Assert.Contains("PauseView", Play.Line("views"));
 			Assert.Equal(3, Object.FindObjectsOfType<Game.GUI.WishListItemControl>().Length);
 			Assert.NotNull(Play.Find<Game.GUI.InventoryControl>());
 			Play.Do("click ButtonClose");
-			Assert.DoesNotContain("PauseView", Views());
+			Assert.DoesNotContain("PauseView", Play.Line("views"));
 		}
 	}
 }

@@ -22,12 +22,12 @@ namespace Game.Tests
 		{
 			var director = Play.Round("Easy");
 			Assert.Equal(3, director.Lives);
-			Assert.StartsWith("lives 3/4,", Line("hud"));
+			Assert.StartsWith("lives 3/4,", Play.Line("hud"));
 
 			GetCaught(director);
 			Assert.Equal(2, director.Lives);
-			Assert.StartsWith("lives 2/4,", Line("hud"));
-			Assert.Equal("at (0.0, 0.0) facing 0°", Line("player"));
+			Assert.StartsWith("lives 2/4,", Play.Line("hud"));
+			Assert.Equal("at (0.0, 0.0) facing 0°", Play.Line("player"));
 		}
 
 		// Job 10 and the last-life rule: when the lives run out the game is over (no respawn), and its button leads
@@ -42,14 +42,14 @@ namespace Game.Tests
 			GetCaught(director);
 
 			Assert.Equal(0, director.Lives);
-			Assert.Equal("GameOverView", Line("views"));
+			Assert.Equal("GameOverView", Play.Line("views"));
 			Assert.False(director.IsGameRunning);
-			Assert.EndsWith("caught", Line("player"));
+			Assert.EndsWith("caught", Play.Line("player"));
 
 			Play.Do("click Button");
 			Play.Wait(5.5f);
 			Assert.Null(Play.Director);
-			Assert.Equal("StartView", Line("views"));
+			Assert.Equal("StartView", Play.Line("views"));
 		}
 
 		// Job 27 and the unpaid billing rule: the store answers unpaid, so a purchase reports failure through the
@@ -78,7 +78,7 @@ namespace Game.Tests
 			var director = StartRound();
 			Assert.Equal(director.GameSettings.BasicStartLives, director.Lives);
 			Assert.Equal(3, director.Lives);
-			Assert.StartsWith("lives 3/4,", Line("hud"));
+			Assert.StartsWith("lives 3/4,", Play.Line("hud"));
 		}
 
 		// Job 27, owned: once the store account owns the extra life (the test says so) the game's own restore keeps
@@ -94,7 +94,7 @@ namespace Game.Tests
 			var director = StartRound();
 			Assert.Equal(director.GameSettings.PremiumStartLives, director.Lives);
 			Assert.Equal(4, director.Lives);
-			Assert.StartsWith("lives 4/4,", Line("hud"));
+			Assert.StartsWith("lives 4/4,", Play.Line("hud"));
 		}
 
 		// Play, Normal, Start from the start screen as it is (Play.Round would open fresh PlayerPrefs).
@@ -103,7 +103,7 @@ namespace Game.Tests
 			Play.Do("click ButtonStart");
 			Play.Do("click DifficultyNormal");
 			Play.Do("click ButtonStart");
-			WaitUntil(() => Play.Director != null && Play.Director.IsGameRunning, 6f);
+			Assert.True(Play.WaitUntil(() => Play.Director != null && Play.Director.IsGameRunning, 6f));
 			return Play.Director;
 		}
 
@@ -112,25 +112,11 @@ namespace Game.Tests
 		{
 			int lives = director.Lives;
 			Play.Teleport(0f, 31f);
-			WaitUntil(() => !director.IsGameRunning, 3f);
-			Assert.Contains("BustedView", Line("views"));
-			WaitUntil(() => director.IsGameRunning || Play.Find<GameOverView>() != null, 5f);
+			Assert.True(Play.WaitUntil(() => !director.IsGameRunning, 3f));
+			Assert.Contains("BustedView", Play.Line("views"));
+			Assert.True(Play.WaitUntil(() => director.IsGameRunning || Play.Find<GameOverView>() != null, 5f));
 			Assert.Equal(lives - 1, director.Lives);
 		}
 
-		private static string Line(string name)
-		{
-			string line = Play.Screen().Split('\n').FirstOrDefault(item => item.StartsWith(name + ":"));
-			return line == null ? string.Empty : line.Substring(name.Length + 1).Trim();
-		}
-
-		private static void WaitUntil(Func<bool> condition, float seconds)
-		{
-			for (float waited = 0f; !condition(); waited += 0.1f)
-			{
-				Assert.True(waited < seconds, "waited " + seconds + " s in vain");
-				Play.Wait(0.1f);
-			}
-		}
 	}
 }

@@ -16,12 +16,12 @@ namespace Game.Tests
 		{
 			Play.Menu();
 			Assert.Equal(new[] { "StartView" }, Views());
-			Assert.Contains("ButtonStart", Line("buttons"));
+			Assert.Contains("ButtonStart", Play.Line("buttons"));
 
 			Play.Do("click ButtonStart");
 			Assert.Equal(new[] { "DifficultySelectionView" }, Views());
-			Assert.Contains("DifficultyNormal", Line("buttons"));
-			Assert.Contains("ButtonBack", Line("buttons"));
+			Assert.Contains("DifficultyNormal", Play.Line("buttons"));
+			Assert.Contains("ButtonBack", Play.Line("buttons"));
 
 			Play.Do("click ButtonBack");
 			Assert.Equal(new[] { "StartView" }, Views());
@@ -46,7 +46,7 @@ namespace Game.Tests
 			Assert.Equal(robots, director.Enemies.Count);
 			Assert.Equal(robots, Play.Screen().Split('\n').Count(line => line.StartsWith("robot:")));
 			Assert.Equal(wishesNeeded, director.MinWishesToFulfill);
-			Assert.Contains("wishes 0 / " + wishesNeeded, Line("hud"));
+			Assert.Contains("wishes 0 / " + wishesNeeded, Play.Line("hud"));
 		}
 
 		// The difficulty rule as the menu shows it: each choice names its robots and the share of wishes needed.
@@ -55,7 +55,7 @@ namespace Game.Tests
 		{
 			Play.Menu();
 			Play.Do("click ButtonStart");
-			string texts = Line("texts");
+			string texts = Play.Line("texts");
 			Assert.Contains("TextRobotsCounter \"0x\", TextGiftsCounter \"50%\"", texts);
 			Assert.Contains("TextRobotsCounter \"1x\", TextGiftsCounter \"60%\"", texts);
 			Assert.Contains("TextRobotsCounter \"2x\", TextGiftsCounter \"70%\"", texts);
@@ -73,22 +73,22 @@ namespace Game.Tests
 			Play.Do("click ButtonStart");
 			Assert.Contains("LoadingScreen", Views());
 
-			WaitUntil(() => Play.Find<GameplayStartView>() != null, 5f);
+			Assert.True(Play.WaitUntil(() => Play.Find<GameplayStartView>() != null, 5f));
 			Assert.DoesNotContain("LoadingScreen", Views());
-			Assert.Contains("ButtonPause", Line("buttons"));
+			Assert.Contains("ButtonPause", Play.Line("buttons"));
 			var director = Play.Director;
 			// "Go" shows until the player and the robots spawn and the round runs
 			for (float waited = 0f; !director.IsGameRunning; waited += 0.1f)
 			{
 				Assert.True(waited < 3f, "the round did not start");
-				Assert.Contains("TextStart \"Fulfil the wishes and get out unseen!\"", Line("texts"));
-				Assert.Contains("(not spawned)", Line("player"));
+				Assert.Contains("TextStart \"Fulfil the wishes and get out unseen!\"", Play.Line("texts"));
+				Assert.Contains("(not spawned)", Play.Line("player"));
 				Play.Wait(0.1f);
 			}
-			WaitUntil(() => Play.Find<GameplayStartView>() == null, 2f);
+			Assert.True(Play.WaitUntil(() => Play.Find<GameplayStartView>() == null, 2f));
 			Assert.Empty(Views());
-			Assert.Equal("at (0.0, 0.0) facing 0°", Line("player"));
-			Assert.Equal("lives 3/4, wishes 0 / 2, coins 0", Line("hud"));
+			Assert.Equal("at (0.0, 0.0) facing 0°", Play.Line("player"));
+			Assert.Equal("lives 3/4, wishes 0 / 2, coins 0", Play.Line("hud"));
 			Assert.Equal(2, director.Enemies.Count);
 
 			float playTime = director.PlayTime;
@@ -105,23 +105,8 @@ namespace Game.Tests
 		// The open views, as Play.Screen() lists them.
 		private static string[] Views()
 		{
-			return Line("views").Split(", ", StringSplitOptions.RemoveEmptyEntries);
+			return Play.Line("views").Split(", ", StringSplitOptions.RemoveEmptyEntries);
 		}
 
-		// The text after "NAME: " on Play.Screen()'s first line of that name ("" when there is none).
-		private static string Line(string name)
-		{
-			string line = Play.Screen().Split('\n').FirstOrDefault(item => item.StartsWith(name + ":"));
-			return line == null ? string.Empty : line.Substring(name.Length + 1).Trim();
-		}
-
-		private static void WaitUntil(Func<bool> condition, float seconds)
-		{
-			for (float waited = 0f; !condition(); waited += 0.1f)
-			{
-				Assert.True(waited < seconds, "waited " + seconds + " s in vain");
-				Play.Wait(0.1f);
-			}
-		}
 	}
 }

@@ -66,6 +66,34 @@ namespace Game.Tests
 			return Object.FindObjectsOfType<T>().FirstOrDefault(item => name == null || item.name == name);
 		}
 
+		// Stands 1.2 m before (south of) the place (x, z), facing it, and lets the sensors scan.
+		public static void Face(float x, float z)
+		{
+			Teleport(x, z - 1.2f);
+			Wait(0.5f);
+		}
+
+		// The text after "NAME:" on the screen's first line of that name ("" when there is none).
+		public static string Line(string name)
+		{
+			string line = Screen().Split('\n').FirstOrDefault(item => item.StartsWith(name + ":"));
+			return line == null ? string.Empty : line.Substring(name.Length + 1).Trim();
+		}
+
+		// Runs frames in steps until the condition holds or the time is up.
+		public static bool WaitUntil(System.Func<bool> condition, float seconds, float step = 0.25f)
+		{
+			for (float t = 0f; t < seconds; t += step)
+			{
+				if (condition())
+				{
+					return true;
+				}
+				Wait(step);
+			}
+			return condition();
+		}
+
 		// Puts the player at a place on the level (x, z), facing +z, and lets a frame run.
 		public static void Teleport(float x, float z)
 		{

@@ -8,16 +8,9 @@ namespace Game.Tests
 	// Jobs 4-8: moving, looking and crouching; interacting; taking wished and inventory items; hiding.
 	public class PlayerTests
 	{
-		// Stands 1.5 m before the object at (x, z), facing it, and lets the sensors scan.
-		private static void Face(float x, float z)
-		{
-			Play.Teleport(x, z - 1.2f);
-			Play.Wait(0.5f);
-		}
-
 		private static void Take(float x, float z)
 		{
-			Face(x, z);
+			Play.Face(x, z);
 			Play.Do("click ButtonPickup");
 			Play.Wait(0.3f);
 		}
@@ -25,7 +18,7 @@ namespace Game.Tests
 		private static void Interact(string name)
 		{
 			var item = Play.Find<InteractiveObject>(name);
-			Face(item.Position.x, item.Position.z);
+			Play.Face(item.Position.x, item.Position.z);
 			Play.Do("click ButtonInteract");
 			Play.Wait(0.3f);
 		}
@@ -70,7 +63,7 @@ namespace Game.Tests
 		{
 			Play.Round();
 			var item = Play.Find<InteractiveObject>(name);
-			Face(item.Position.x, item.Position.z);
+			Play.Face(item.Position.x, item.Position.z);
 			Assert.Contains("ButtonInteract", Buttons());
 			Play.Do("click ButtonInteract");
 			Play.Wait(0.3f);
@@ -127,7 +120,7 @@ namespace Game.Tests
 		public void TakesWishedItems()
 		{
 			Play.Round();
-			Face(0f, 4f);
+			Play.Face(0f, 4f);
 			Assert.Contains("TextName \"Teddy bear\"", Play.Screen());
 			Play.Do("click ButtonPickup");
 			Play.Wait(0.3f);

@@ -20,19 +20,19 @@ namespace Game.Tests
 			int lives = director.Lives;
 
 			// it patrols toward (0,44)
-			Assert.True(WaitUntil(() => robot.Position.z > 37f, 40f), "the robot does not patrol");
+			Assert.True(Play.WaitUntil(() => robot.Position.z > 37f, 40f), "the robot does not patrol");
 
 			// the player steps in front of it: it sees him, chases and catches him
 			Teleport(robot.Position + robot.transform.forward * 8f);
 			Play.Wait(0.1f);
 			Assert.Contains("chasing", Play.Screen());
-			Assert.True(WaitUntil(() => Play.Screen().Contains("views: BustedView"), 5f), "no busted view");
+			Assert.True(Play.WaitUntil(() => Play.Screen().Contains("views: BustedView"), 5f), "no busted view");
 			Assert.Contains("caught", Play.Screen());
 
-			Assert.True(WaitUntil(() => Play.Screen().Contains("views: RespawnView"), 5f), "no respawn view");
+			Assert.True(Play.WaitUntil(() => Play.Screen().Contains("views: RespawnView"), 5f), "no respawn view");
 			Assert.Equal(lives - 1, director.Lives);
 
-			Assert.True(WaitUntil(() => !Play.Screen().Contains("RespawnView"), 5f), "not respawned");
+			Assert.True(Play.WaitUntil(() => !Play.Screen().Contains("RespawnView"), 5f), "not respawned");
 			Assert.Contains("player: at (0.0, 0.0)", Play.Screen());
 			Assert.Contains("hud: lives " + (lives - 1) + "/", Play.Screen());
 		}
@@ -51,7 +51,7 @@ namespace Game.Tests
 			Teleport(0f, -40f);
 
 			Trap trap = null;
-			Assert.True(WaitUntil(() => (trap = UnityEngine.Object.FindObjectOfType<Trap>()) != null, 20f), "no trap laid");
+			Assert.True(Play.WaitUntil(() => (trap = UnityEngine.Object.FindObjectOfType<Trap>()) != null, 20f), "no trap laid");
 			Assert.True(Vector3.Distance(trap.Position, new Vector3(0f, 0f, 8f)) < 1f, "trap laid at " + trap.Position);
 
 			// the robot is sent away, the player steps on the trap
@@ -91,8 +91,8 @@ namespace Game.Tests
 			// the player leaves, far behind the robots
 			Teleport(0f, 75f);
 
-			Assert.True(WaitUntil(() => director.Enemies.Any(robot => robot.IsAlert), 6f), "no robot heard " + source);
-			Assert.True(WaitUntil(() => director.Enemies.Any(robot => Flat(robot.Position - place) < 2f), 40f), "no robot came to " + source);
+			Assert.True(Play.WaitUntil(() => director.Enemies.Any(robot => robot.IsAlert), 6f), "no robot heard " + source);
+			Assert.True(Play.WaitUntil(() => director.Enemies.Any(robot => Flat(robot.Position - place) < 2f), 40f), "no robot came to " + source);
 		}
 
 		// The camera spots the player: alarm and robots alerted. The panel turns it off (toast) for the deactivation time.
@@ -122,7 +122,7 @@ namespace Game.Tests
 			EnterCameraView(camera);
 			Assert.True(alarm.isPlaying, "no alarm");
 			Teleport(0f, -40f);
-			Assert.True(WaitUntil(() => robot.IsAlert, 6f), "the robot did not answer the alarm");
+			Assert.True(Play.WaitUntil(() => robot.IsAlert, 6f), "the robot did not answer the alarm");
 		}
 
 		// With time a calm robot walks to the emote point at (20,40) and shows its bubble there, hidden again when done.
@@ -136,7 +136,7 @@ namespace Game.Tests
 
 			Assert.True(FastForward(320f, () => bubble.activeInHierarchy), "no emote");
 			Assert.True(Flat(robot.Position - point) < 1f, "emote away from the point, at " + robot.Position);
-			Assert.True(WaitUntil(() => !bubble.activeInHierarchy, 6f), "the bubble stays");
+			Assert.True(Play.WaitUntil(() => !bubble.activeInHierarchy, 6f), "the bubble stays");
 		}
 
 		// While a robot chases: the alert frame and the pursuit music; both end when the chase does.
@@ -243,27 +243,13 @@ namespace Game.Tests
 			return robot.GetComponent<AIStateMachine>().CurrentState.Split('.').Last();
 		}
 
-		// Runs frames in steps until the condition holds or the time is up.
-		private static bool WaitUntil(Func<bool> condition, float seconds, float step = 0.25f)
-		{
-			for (float t = 0f; t < seconds; t += step)
-			{
-				if (condition())
-				{
-					return true;
-				}
-				Play.Wait(step);
-			}
-			return condition();
-		}
-
 		// Lets game time pass four times faster per frame (fewer frames), until the condition holds or the time is up.
 		private static bool FastForward(float seconds, Func<bool> condition = null)
 		{
 			Time.timeScale = 4f;
 			try
 			{
-				return WaitUntil(condition ?? (() => false), seconds / 4f, 0.5f);
+				return Play.WaitUntil(condition ?? (() => false), seconds / 4f, 0.5f);
 			}
 			finally
 			{

@@ -102,7 +102,6 @@ namespace Game.GUI
 			var value = Mathf.Clamp(gameplayDirector.LookSensitivity + direction * step, range.Min, range.Max);
 
 			gameplayDirector.SetLookSensitivity(value);
-			Messages.Send(MessageID.Options.LookSensitivityChanged, this, value);
 
 			this.RefreshTexts();
 		}
