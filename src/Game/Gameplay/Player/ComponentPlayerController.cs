@@ -3,202 +3,202 @@ using UnityEngine;
 
 namespace Game.Gameplay
 {
-	public class ComponentPlayerController : AgentComponent
-	{
-		//-----------------------------------------------------------------
-		#region Constants
-		//-----------------------------------------------------------------
+    public class ComponentPlayerController : AgentComponent
+    {
+        //-----------------------------------------------------------------
+        #region Constants
+        //-----------------------------------------------------------------
 
-		private const float MAX_PITCH = 80f;
+        private const float MAX_PITCH = 80f;
 
-		private static readonly int AttackMeleeState = Animator.StringToHash("AttackMelee");
-		private static readonly int PickupHeavyObjectState = Animator.StringToHash("PickupHeavyObject");
+        private static readonly int AttackMeleeState = Animator.StringToHash("AttackMelee");
+        private static readonly int PickupHeavyObjectState = Animator.StringToHash("PickupHeavyObject");
 
-		#endregion
+        #endregion
 
-		//-----------------------------------------------------------------
-		#region Fields
-		//-----------------------------------------------------------------
+        //-----------------------------------------------------------------
+        #region Fields
+        //-----------------------------------------------------------------
 
-		private Player m_Player;
-		private float m_Pitch;
-		private IEnterableObject m_LookObject;
-		private Vector3 m_ObjectBaseAngles;
-		private float m_ObjectPitch;
-		private float m_ObjectYaw;
-		private Trap m_Trap;
+        private Player m_Player;
+        private float m_Pitch;
+        private IEnterableObject m_LookObject;
+        private Vector3 m_ObjectBaseAngles;
+        private float m_ObjectPitch;
+        private float m_ObjectYaw;
+        private Trap m_Trap;
 
-		#endregion
+        #endregion
 
-		//-----------------------------------------------------------------
-		#region Public Methods
-		//-----------------------------------------------------------------
+        //-----------------------------------------------------------------
+        #region Public Methods
+        //-----------------------------------------------------------------
 
-		public void AttackMelee()
-		{
-			Owner.Animator.Play(AttackMeleeState, 0, 0f);
-		}
+        public void AttackMelee()
+        {
+            Owner.Animator.Play(AttackMeleeState, 0, 0f);
+        }
 
-		public void PlayPickukHeavyObjectAnimation()
-		{
-			Owner.Animator.Play(PickupHeavyObjectState, 0, 0f);
-		}
+        public void PlayPickukHeavyObjectAnimation()
+        {
+            Owner.Animator.Play(PickupHeavyObjectState, 0, 0f);
+        }
 
-		// Levels the view: the body keeps its facing, the camera holder looks straight ahead.
-		public void ResetRotation()
-		{
-			m_Pitch = 0f;
-			m_Player.CameraHolder.localRotation = Quaternion.identity;
-		}
+        // Levels the view: the body keeps its facing, the camera holder looks straight ahead.
+        public void ResetRotation()
+        {
+            m_Pitch = 0f;
+            m_Player.CameraHolder.localRotation = Quaternion.identity;
+        }
 
-		#endregion
+        #endregion
 
-		//-----------------------------------------------------------------
-		#region AgentComponent Implementation
-		//-----------------------------------------------------------------
+        //-----------------------------------------------------------------
+        #region AgentComponent Implementation
+        //-----------------------------------------------------------------
 
-		protected override void OnInitialize(Agent agent)
-		{
-			base.OnInitialize(agent);
-			m_Player = agent as Player;
-			Messages.Subscribe(MessageID.Trap.Triggered, this, OnTrapTriggered);
-		}
+        protected override void OnInitialize(Agent agent)
+        {
+            base.OnInitialize(agent);
+            m_Player = agent as Player;
+            Messages.Subscribe(MessageID.Trap.Triggered, this, OnTrapTriggered);
+        }
 
-		protected override void OnDeinitialize(Agent agent)
-		{
-			Messages.Unsubscribe(MessageID.Trap.Triggered, this, OnTrapTriggered);
-			base.OnDeinitialize(agent);
-		}
+        protected override void OnDeinitialize(Agent agent)
+        {
+            Messages.Unsubscribe(MessageID.Trap.Triggered, this, OnTrapTriggered);
+            base.OnDeinitialize(agent);
+        }
 
-		protected override void OnSpawn(Agent agent)
-		{
-			base.OnSpawn(agent);
-			ResetRotation();
-		}
+        protected override void OnSpawn(Agent agent)
+        {
+            base.OnSpawn(agent);
+            ResetRotation();
+        }
 
-		protected override void OnRespawned(Agent agent)
-		{
-			base.OnRespawned(agent);
-			ResetRotation();
-			m_Trap = null;
-		}
+        protected override void OnRespawned(Agent agent)
+        {
+            base.OnRespawned(agent);
+            ResetRotation();
+            m_Trap = null;
+        }
 
-		protected override void OnUpdate(float deltaTime)
-		{
-			base.OnUpdate(deltaTime);
+        protected override void OnUpdate(float deltaTime)
+        {
+            base.OnUpdate(deltaTime);
 
-			if (!m_Player.GameplayDirector.IsGameRunning)
-			{
-				return;
-			}
-			if (m_Player.IsParalyzed)
-			{
-				return;
-			}
+            if (!m_Player.GameplayDirector.IsGameRunning)
+            {
+                return;
+            }
+            if (m_Player.IsParalyzed)
+            {
+                return;
+            }
 
-			UpdateLook();
-			UpdateMovement(deltaTime);
-		}
+            UpdateLook();
+            UpdateMovement(deltaTime);
+        }
 
-		#endregion
+        #endregion
 
-		//-----------------------------------------------------------------
-		#region Internal Implementation
-		//-----------------------------------------------------------------
+        //-----------------------------------------------------------------
+        #region Internal Implementation
+        //-----------------------------------------------------------------
 
-		private void UpdateLook()
-		{
-			float sensitivity = m_Player.GameplayDirector.LookSensitivity;
-			float yaw = Input.GetAxis("Mouse X") * sensitivity;
-			float pitch = -Input.GetAxis("Mouse Y") * sensitivity;
+        private void UpdateLook()
+        {
+            float sensitivity = m_Player.GameplayDirector.LookSensitivity;
+            float yaw = Input.GetAxis("Mouse X") * sensitivity;
+            float pitch = -Input.GetAxis("Mouse Y") * sensitivity;
 
-			IEnterableObject inObject = m_Player.InObject;
-			if (inObject != m_LookObject)
-			{
-				m_LookObject = inObject;
-				m_ObjectPitch = 0f;
-				m_ObjectYaw = 0f;
-				if (inObject != null)
-				{
-					m_ObjectBaseAngles = inObject.CameraHolder.localRotation.eulerAngles;
-				}
-			}
+            IEnterableObject inObject = m_Player.InObject;
+            if (inObject != m_LookObject)
+            {
+                m_LookObject = inObject;
+                m_ObjectPitch = 0f;
+                m_ObjectYaw = 0f;
+                if (inObject != null)
+                {
+                    m_ObjectBaseAngles = inObject.CameraHolder.localRotation.eulerAngles;
+                }
+            }
 
-			if (inObject == null)
-			{
-				TurnBody(yaw);
-				m_Pitch = Mathf.Clamp(m_Pitch + pitch, -MAX_PITCH, MAX_PITCH);
-				m_Player.CameraHolder.localRotation = Quaternion.Euler(m_Pitch, 0f, 0f);
-				return;
-			}
+            if (inObject == null)
+            {
+                TurnBody(yaw);
+                m_Pitch = Mathf.Clamp(m_Pitch + pitch, -MAX_PITCH, MAX_PITCH);
+                m_Player.CameraHolder.localRotation = Quaternion.Euler(m_Pitch, 0f, 0f);
+                return;
+            }
 
-			// Inside an object the camera sits on the object's holder: pitch within its limits;
-			// yaw turns the body if the object moves with the player, else the holder.
-			if (inObject.CanMove)
-			{
-				TurnBody(yaw);
-			}
-			else
-			{
-				m_ObjectYaw += yaw;
-			}
-			FloatRange limits = inObject.VerticalLookMax;
-			m_ObjectPitch = Mathf.Clamp(m_ObjectPitch + pitch, limits.Min, limits.Max);
-			inObject.CameraHolder.localRotation = Quaternion.Euler(m_ObjectBaseAngles.x + m_ObjectPitch, m_ObjectBaseAngles.y + m_ObjectYaw, m_ObjectBaseAngles.z);
-		}
+            // Inside an object the camera sits on the object's holder: pitch within its limits;
+            // yaw turns the body if the object moves with the player, else the holder.
+            if (inObject.CanMove)
+            {
+                TurnBody(yaw);
+            }
+            else
+            {
+                m_ObjectYaw += yaw;
+            }
+            FloatRange limits = inObject.VerticalLookMax;
+            m_ObjectPitch = Mathf.Clamp(m_ObjectPitch + pitch, limits.Min, limits.Max);
+            inObject.CameraHolder.localRotation = Quaternion.Euler(m_ObjectBaseAngles.x + m_ObjectPitch, m_ObjectBaseAngles.y + m_ObjectYaw, m_ObjectBaseAngles.z);
+        }
 
-		// Unity sends OnControllerColliderHit to the controller's own object only: pass it on to the pushable item run into.
-		private void OnControllerColliderHit(ControllerColliderHit hit)
-		{
-			PushableItem item = hit.gameObject.GetComponent<PushableItem>();
-			if (item != null)
-			{
-				item.OnControllerColliderHit(hit);
-			}
-		}
+        // Unity sends OnControllerColliderHit to the controller's own object only: pass it on to the pushable item run into.
+        private void OnControllerColliderHit(ControllerColliderHit hit)
+        {
+            PushableItem item = hit.gameObject.GetComponent<PushableItem>();
+            if (item != null)
+            {
+                item.OnControllerColliderHit(hit);
+            }
+        }
 
-		private void OnTrapTriggered(object sender, object data)
-		{
-			m_Trap = sender as Trap;
-		}
+        private void OnTrapTriggered(object sender, object data)
+        {
+            m_Trap = sender as Trap;
+        }
 
-		private void TurnBody(float yaw)
-		{
-			if (yaw == 0f)
-			{
-				return;
-			}
-			float bodyYaw = transform.rotation.eulerAngles.y + yaw;
-			transform.rotation = Quaternion.Euler(0f, bodyYaw, 0f);
-		}
+        private void TurnBody(float yaw)
+        {
+            if (yaw == 0f)
+            {
+                return;
+            }
+            float bodyYaw = transform.rotation.eulerAngles.y + yaw;
+            transform.rotation = Quaternion.Euler(0f, bodyYaw, 0f);
+        }
 
-		private void UpdateMovement(float deltaTime)
-		{
-			IEnterableObject inObject = m_Player.InObject;
-			if (inObject != null && !inObject.CanMove)
-			{
-				return;
-			}
-			// A trap that caught the player holds him until it is gone (escaped with HUDTrapEscapeControl, or expired).
-			if (m_Trap != null && m_Trap.IsActive && m_Trap.Victim == m_Player)
-			{
-				return;
-			}
+        private void UpdateMovement(float deltaTime)
+        {
+            IEnterableObject inObject = m_Player.InObject;
+            if (inObject != null && !inObject.CanMove)
+            {
+                return;
+            }
+            // A trap that caught the player holds him until it is gone (escaped with HUDTrapEscapeControl, or expired).
+            if (m_Trap != null && m_Trap.IsActive && m_Trap.Victim == m_Player)
+            {
+                return;
+            }
 
-			Vector3 input = new Vector3(Input.GetAxis("Horizontal"), 0f, Input.GetAxis("Vertical"));
-			if (input.magnitude > 1f)
-			{
-				input = input.normalized;
-			}
+            Vector3 input = new Vector3(Input.GetAxis("Horizontal"), 0f, Input.GetAxis("Vertical"));
+            if (input.magnitude > 1f)
+            {
+                input = input.normalized;
+            }
 
-			PlayerSettings settings = m_Player.GameplayDirector.GameSettings.Player;
-			float speed = m_Player.IsCrouching ? settings.CrouchSpeed : settings.WalkSpeed;
-			speed *= 1f + m_Player.Attributes.MovementSpeed.Value;
+            PlayerSettings settings = m_Player.GameplayDirector.GameSettings.Player;
+            float speed = m_Player.IsCrouching ? settings.CrouchSpeed : settings.WalkSpeed;
+            speed *= 1f + m_Player.Attributes.MovementSpeed.Value;
 
-			Vector3 motion = transform.rotation * input * (speed * deltaTime);
-			m_Player.CharacterController.Move(motion);
-		}
+            Vector3 motion = transform.rotation * input * (speed * deltaTime);
+            m_Player.CharacterController.Move(motion);
+        }
 
-		#endregion
-	}
+        #endregion
+    }
 }

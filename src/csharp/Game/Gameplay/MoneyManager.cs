@@ -7,17 +7,11 @@ namespace Game.Gameplay
 		[SerializeField]
 		private Money m_Prefab;
 
-		[SerializeField]
-		private float m_VerticalOffset;
-
-		[SerializeField]
-		private float m_Force;
-
 		public void PlaceMoneyFor(Pickup pickup)
 		{
 			var money = Object.Instantiate(m_Prefab, transform);
 			money.SetActive(true);
-			money.Place(pickup, m_VerticalOffset, m_Force);
+			money.Place(pickup);
 		}
 	}
 }

@@ -2,157 +2,133 @@ using System.Collections.Generic;
 
 namespace Game.Gameplay
 {
-	public class ComponentSensors : AgentComponent
-	{
-		//-----------------------------------------------------------------
-		#region Fields
-		//-----------------------------------------------------------------
+    public class ComponentSensors : AgentComponent
+    {
+        //-----------------------------------------------------------------
+        #region Fields
+        //-----------------------------------------------------------------
 
-		private List<ComponentSensor> m_ComponentSensors = new List<ComponentSensor>(4);
-		private List<SensorBase> m_Sensors = new List<SensorBase>(4);
+        private List<ComponentSensor> m_ComponentSensors = new List<ComponentSensor>(4);
+        private List<SensorBase> m_Sensors = new List<SensorBase>(4);
 
-		#endregion
+        #endregion
 
-		//-----------------------------------------------------------------
-		#region Properties
-		//-----------------------------------------------------------------
+        //-----------------------------------------------------------------
+        #region Properties
+        //-----------------------------------------------------------------
 
-		public SensorEyes Eyes
-		{
-			get;
-			private set;
-		}
-		public SensorWaypoints Waypoints
-		{
-			get;
-			private set;
-		}
+        public SensorEyes Eyes
+        {
+            get;
+            private set;
+        }
+        public SensorWaypoints Waypoints
+        {
+            get;
+            private set;
+        }
 
-		#endregion
+        #endregion
 
-		//-----------------------------------------------------------------
-		#region Public Methods
-		//-----------------------------------------------------------------
+        //-----------------------------------------------------------------
+        #region Public Methods
+        //-----------------------------------------------------------------
 
-		// Registers a sensor the owner creates; it is initialized with this component.
-		public void Add(SensorBase sensor)
-		{
-			m_Sensors.Add(sensor);
+        // Registers a sensor the owner creates; it is initialized with this component.
+        public void Add(SensorBase sensor)
+        {
+            m_Sensors.Add(sensor);
 
-			if (sensor is SensorEyes eyes)
-			{
-				Eyes = eyes;
-			}
-			else if (sensor is SensorWaypoints waypoints)
-			{
-				Waypoints = waypoints;
-			}
-		}
+            if (sensor is SensorEyes eyes)
+            {
+                Eyes = eyes;
+            }
+            else if (sensor is SensorWaypoints waypoints)
+            {
+                Waypoints = waypoints;
+            }
+        }
 
-		#endregion
+        #endregion
 
-		//-----------------------------------------------------------------
-		#region AgentComponent Implementation
-		//-----------------------------------------------------------------
+        //-----------------------------------------------------------------
+        #region AgentComponent Implementation
+        //-----------------------------------------------------------------
 
-		protected override void OnInitialize(Agent agent)
-		{
-			base.OnInitialize(agent);
+        protected override void OnInitialize(Agent agent)
+        {
+            base.OnInitialize(agent);
 
-			GetComponentsInChildren(true, m_ComponentSensors);
-			for (int i = 0; i < m_ComponentSensors.Count; i++)
-			{
-				((IAgentComponent)m_ComponentSensors[i]).Initialize(agent);
-			}
-			for (int i = 0; i < m_Sensors.Count; i++)
-			{
-				m_Sensors[i].Initialize();
-			}
-		}
+            GetComponentsInChildren(true, m_ComponentSensors);
+            for (int i = 0; i < m_ComponentSensors.Count; i++)
+            {
+                ((IAgentComponent)m_ComponentSensors[i]).Initialize(agent);
+            }
+            for (int i = 0; i < m_Sensors.Count; i++)
+            {
+                m_Sensors[i].Initialize();
+            }
+        }
 
-		protected override void OnDeinitialize(Agent agent)
-		{
-			for (int i = 0; i < m_Sensors.Count; i++)
-			{
-				m_Sensors[i].Deinitialze();
-			}
-			for (int i = 0; i < m_ComponentSensors.Count; i++)
-			{
-				((IAgentComponent)m_ComponentSensors[i]).Deinitialize(agent);
-			}
-			base.OnDeinitialize(agent);
-		}
+        protected override void OnDeinitialize(Agent agent)
+        {
+            for (int i = 0; i < m_Sensors.Count; i++)
+            {
+                m_Sensors[i].Deinitialze();
+            }
+            for (int i = 0; i < m_ComponentSensors.Count; i++)
+            {
+                ((IAgentComponent)m_ComponentSensors[i]).Deinitialize(agent);
+            }
+            base.OnDeinitialize(agent);
+        }
 
-		protected override void OnSpawn(Agent agent)
-		{
-			base.OnSpawn(agent);
+        protected override void OnSpawn(Agent agent)
+        {
+            base.OnSpawn(agent);
 
-			CleanSensors();
-			for (int i = 0; i < m_ComponentSensors.Count; i++)
-			{
-				((IAgentComponent)m_ComponentSensors[i]).Spawn(agent);
-			}
-		}
+            CleanSensors();
+            for (int i = 0; i < m_ComponentSensors.Count; i++)
+            {
+                ((IAgentComponent)m_ComponentSensors[i]).Spawn(agent);
+            }
+        }
 
-		protected override void OnDespawn(Agent agent)
-		{
-			base.OnDespawn(agent);
+        protected override void OnRespawn(Agent agent)
+        {
+            base.OnRespawn(agent);
 
-			for (int i = 0; i < m_ComponentSensors.Count; i++)
-			{
-				((IAgentComponent)m_ComponentSensors[i]).Despawn(agent);
-			}
-		}
+            CleanSensors();
+        }
 
-		protected override void OnRespawn(Agent agent)
-		{
-			base.OnRespawn(agent);
+        protected override void OnUpdate(float deltaTime)
+        {
+            base.OnUpdate(deltaTime);
 
-			CleanSensors();
-			for (int i = 0; i < m_ComponentSensors.Count; i++)
-			{
-				((IAgentComponent)m_ComponentSensors[i]).Respawn(agent);
-			}
-		}
+            for (int i = 0; i < m_Sensors.Count; i++)
+            {
+                m_Sensors[i].Update(deltaTime);
+            }
+            for (int i = 0; i < m_ComponentSensors.Count; i++)
+            {
+                ((IAgentComponent)m_ComponentSensors[i]).Update(deltaTime);
+            }
+        }
 
-		protected override void OnRespawned(Agent agent)
-		{
-			base.OnRespawned(agent);
+        #endregion
 
-			for (int i = 0; i < m_ComponentSensors.Count; i++)
-			{
-				((IAgentComponent)m_ComponentSensors[i]).Respawned(agent);
-			}
-		}
+        //-----------------------------------------------------------------
+        #region Internal Implementation
+        //-----------------------------------------------------------------
 
-		protected override void OnUpdate(float deltaTime)
-		{
-			base.OnUpdate(deltaTime);
+        private void CleanSensors()
+        {
+            for (int i = 0; i < m_Sensors.Count; i++)
+            {
+                m_Sensors[i].Clean();
+            }
+        }
 
-			for (int i = 0; i < m_Sensors.Count; i++)
-			{
-				m_Sensors[i].Update(deltaTime);
-			}
-			for (int i = 0; i < m_ComponentSensors.Count; i++)
-			{
-				((IAgentComponent)m_ComponentSensors[i]).Update(deltaTime);
-			}
-		}
-
-		#endregion
-
-		//-----------------------------------------------------------------
-		#region Internal Implementation
-		//-----------------------------------------------------------------
-
-		private void CleanSensors()
-		{
-			for (int i = 0; i < m_Sensors.Count; i++)
-			{
-				m_Sensors[i].Clean();
-			}
-		}
-
-		#endregion
-	}
+        #endregion
+    }
 }

@@ -2,33 +2,33 @@ using UnityEngine;
 
 namespace Game.Gameplay
 {
-	// A point of the level that agents walk to (PatrolWaypoint, EmotePoint).
-	// GameplayDirector collects them; WaypointsManager hands them out.
-	public class Waypoint : BaseBehaviour
-	{
-		//-----------------------------------------------------------------
-		#region Constants
-		//-----------------------------------------------------------------
+    // A point of the level that agents walk to (PatrolWaypoint, EmotePoint).
+    // GameplayDirector collects them; WaypointsManager hands them out.
+    public class Waypoint : BaseBehaviour
+    {
+        //-----------------------------------------------------------------
+        #region Constants
+        //-----------------------------------------------------------------
 
-		private const float GIZMO_RADIUS = 0.25f;
+        private const float GIZMO_RADIUS = 0.25f;
 
-		#endregion
+        #endregion
 
-		//-----------------------------------------------------------------
-		#region Internal Implementation
-		//-----------------------------------------------------------------
+        //-----------------------------------------------------------------
+        #region Internal Implementation
+        //-----------------------------------------------------------------
 
-		protected virtual Color GetGizmoColor()
-		{
-			return Color.white;
-		}
+        protected virtual Color GetGizmoColor()
+        {
+            return Color.white;
+        }
 
-		private void OnDrawGizmos()
-		{
-			Gizmos.color = GetGizmoColor();
-			Gizmos.DrawSphere(transform.position, GIZMO_RADIUS);
-		}
+        private void OnDrawGizmos()
+        {
+            Gizmos.color = GetGizmoColor();
+            Gizmos.DrawSphere(transform.position, GIZMO_RADIUS);
+        }
 
-		#endregion
-	}
+        #endregion
+    }
 }
