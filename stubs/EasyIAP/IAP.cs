@@ -1,11 +1,4 @@
-// Gley Easy IAP plugin: its enums, moved unchanged from src/Packages/IAP/Code/IAP.cs so that the billing stand-in (IAPManager.cs) can use them.
-public enum ProductType
-    {
-        Consumable,
-        NonConsumable,
-        Subscription
-    }
-
+// Gley Easy IAP plugin: its enums, moved from src/Packages/IAP/Code/IAP.cs so that the billing stand-in (IAPManager.cs) can use them (only those the code uses).
 public enum IAPOperationStatus
     {
         Success,

@@ -3,8 +3,6 @@ namespace UnityEngine.Advertisements
 {
 	public enum ShowResult
 	{
-		Failed = 0,
-		Skipped = 1,
 		Finished = 2
 	}
 }

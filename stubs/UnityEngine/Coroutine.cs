@@ -60,17 +60,6 @@ namespace UnityEngine
 			s_Running.Remove(coroutine);
 		}
 
-		internal static void Stop(MonoBehaviour owner, IEnumerator routine)
-		{
-			foreach (Coroutine coroutine in s_Running.ToArray())
-			{
-				if (ReferenceEquals(coroutine.m_Owner, owner) && ReferenceEquals(coroutine.m_Routine, routine))
-				{
-					Stop(coroutine);
-				}
-			}
-		}
-
 		internal static void StopAll(MonoBehaviour owner)
 		{
 			foreach (Coroutine coroutine in s_Running.ToArray())

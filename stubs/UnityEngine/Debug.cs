@@ -31,11 +31,6 @@ namespace UnityEngine
 			Write("[Warning] ", message);
 		}
 
-		public static void LogWarning(object message, Object context)
-		{
-			Write("[Warning] ", message);
-		}
-
 		public static void LogError(object message)
 		{
 			Write("[Error] ", message);

@@ -196,21 +196,11 @@ namespace UnityEngine
 			return result.Count > 0 ? result[0] : default(T);
 		}
 
-		public T GetComponentInChildren<T>()
-		{
-			return GetComponentInChildren<T>(false);
-		}
-
 		public T[] GetComponentsInChildren<T>(bool includeInactive)
 		{
 			List<T> result = new List<T>();
 			CollectInChildren(m_Transform, includeInactive, true, result);
 			return result.ToArray();
-		}
-
-		public T[] GetComponentsInChildren<T>()
-		{
-			return GetComponentsInChildren<T>(false);
 		}
 
 		public void GetComponentsInChildren<T>(bool includeInactive, List<T> result)

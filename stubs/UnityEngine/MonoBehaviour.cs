@@ -27,15 +27,5 @@ namespace UnityEngine
 				Coroutines.Stop(routine);
 			}
 		}
-
-		public void StopCoroutine(IEnumerator routine)
-		{
-			Coroutines.Stop(this, routine);
-		}
-
-		public void StopAllCoroutines()
-		{
-			Coroutines.StopAll(this);
-		}
 	}
 }

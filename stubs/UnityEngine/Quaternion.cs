@@ -72,16 +72,6 @@ namespace UnityEngine
 			return result;
 		}
 
-		public static bool operator ==(Quaternion lhs, Quaternion rhs)
-		{
-			return Dot(lhs, rhs) > 0.999999f;
-		}
-
-		public static bool operator !=(Quaternion lhs, Quaternion rhs)
-		{
-			return !(lhs == rhs);
-		}
-
 		public static Quaternion Inverse(Quaternion rotation)
 		{
 			float n = Dot(rotation, rotation);
@@ -209,27 +199,6 @@ namespace UnityEngine
 				q = new Quaternion((m02 + m20) / s, (m12 + m21) / s, 0.25f * s, (m10 - m01) / s);
 			}
 			return Normalize(q);
-		}
-
-		public static Quaternion FromToRotation(Vector3 fromDirection, Vector3 toDirection)
-		{
-			Vector3 from = fromDirection.normalized;
-			Vector3 to = toDirection.normalized;
-			float dot = Mathf.Clamp(Vector3.Dot(from, to), -1f, 1f);
-			if (dot > 0.999999f)
-			{
-				return identity;
-			}
-			if (dot < -0.999999f)
-			{
-				Vector3 axis = Vector3.Cross(Vector3.right, from);
-				if (axis.sqrMagnitude < 1e-6f)
-				{
-					axis = Vector3.Cross(Vector3.up, from);
-				}
-				return AngleAxis(180f, axis);
-			}
-			return AngleAxis((float)Math.Acos(dot) * Mathf.Rad2Deg, Vector3.Cross(from, to));
 		}
 
 		public static float Angle(Quaternion a, Quaternion b)

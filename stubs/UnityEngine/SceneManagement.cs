@@ -15,10 +15,7 @@ namespace UnityEngine.SceneManagement
 	// The engine-side record of a scene (Scene is a handle to it, as in Unity).
 	internal sealed class SceneData
 	{
-		private static int s_NextHandle;
-
 		internal readonly string m_Name;
-		internal readonly int m_Handle = ++s_NextHandle;
 		internal readonly List<GameObject> m_Roots = new List<GameObject>();
 		internal bool isLoaded = true;
 
@@ -40,11 +37,6 @@ namespace UnityEngine.SceneManagement
 		public string name
 		{
 			get { return m_Data == null ? null : m_Data.m_Name; }
-		}
-
-		public bool isLoaded
-		{
-			get { return m_Data != null && m_Data.isLoaded; }
 		}
 
 		public GameObject[] GetRootGameObjects()
@@ -332,15 +324,6 @@ namespace UnityEngine.SceneManagement
 			foreach (Transform child in node.m_Children)
 			{
 				Collect(child, result);
-			}
-		}
-
-		// Prefabs are templates in no scene: never updated or found.
-		internal static void DetachFromScenes(GameObject go)
-		{
-			if (ReferenceEquals(go.m_Transform.m_Parent, null))
-			{
-				RemoveRoot(go);
 			}
 		}
 
