@@ -180,6 +180,26 @@ namespace Game.Tests
 			Assert.True(Sees(robot, open, 2f, -8f), "not seen within range, angle and line");
 		}
 
+		// A crouching player is aimed at low: crouched in the crouch zone at (20,-22) behind a low wall he is not seen;
+		// standing behind the same wall out of the zone he is.
+		[Fact]
+		public void CrouchedPlayerBehindLowCoverIsNotSeen()
+		{
+			var director = Play.Round("Easy");
+			var robot = director.Enemies.Single();
+			var wall = new GameObject("LowWall");
+			wall.transform.position = new Vector3(20f, 0.45f, -22.8f);
+			wall.AddComponent<BoxCollider>().size = new Vector3(10f, 0.9f, 0.2f);
+
+			Teleport(20f, -22f);
+			Assert.True(Play.Player.IsCrouching);
+			Assert.False(SeesFrom(robot, new Vector3(20f, 0f, -30f)), "crouched player seen over low cover");
+
+			Teleport(24f, -22f);
+			Assert.False(Play.Player.IsCrouching);
+			Assert.True(SeesFrom(robot, new Vector3(24f, 0f, -30f)), "standing player not seen over low cover");
+		}
+
 		// A player hidden in the wardrobe at (4,4) and not moving is not seen by a robot 8 m off; out of it he is.
 		[Fact]
 		public void HiddenPlayerIsNotSeen()

@@ -346,7 +346,7 @@ namespace Game.Gameplay
                     return m_TargetPositionLow.position;
                 }
             }
-            if (m_IsCrouching)
+            if (m_IsCrouching == false)
             {
                 return targetPos;
             }
