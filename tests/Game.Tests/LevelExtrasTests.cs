@@ -81,6 +81,7 @@ namespace Game.Tests
 			Interact(-15f, -16f);
 			string offer = Play.Screen();
 			Assert.Contains("views: OfferView", offer);
+			Assert.Contains("TextTitle \"Boost machine\"", offer);
 			Assert.Contains("TextDescription \"SPEED +25%\"", offer);
 			Assert.Contains("TextPrice \"2\"", offer);
 			Play.Do("click " + button);

@@ -71,7 +71,7 @@ public class LocalizedText: UnityEngine.UI.Text
 
 	private void SetTextID_Internal(int id)
 	{
-		m_DisplayText = id == 0 ? string.Empty : LocalizationManager.GetText(m_TextID);
+		m_DisplayText = id == 0 ? string.Empty : LocalizationManager.GetText(id);
 	}
 
 	// Statics
