@@ -140,6 +140,7 @@ namespace Host
 				Set(audio, "m_" + source, Go(source, audio.gameObject, 0f, 0f, 0f, typeof(AudioSource)).GetComponent<AudioSource>());
 			}
 			audio.Music.clip = Clip("Music.Level");
+			audio.Music.loop = true;
 			Set(audio, "m_PursuitMusic", Clip("Music.Pursuit"));
 
 			Set(Go("MoneyManager", managers, 0f, 0f, 0f, typeof(MoneyManager)).GetComponent<MoneyManager>(), "m_Prefab", Get<Money>(Prefabs.Money));
@@ -171,7 +172,7 @@ namespace Host
 			Set(poker, "m_Effect", effect);
 			Set(poker, "m_EffectPosition", Go("EffectPosition", poker.gameObject, 0f, 1f, 0f).transform);
 			Set(poker, "m_FinishAfterActivation", true);
-			var rocket = Interactive<RocketLaunchControl>(gd, "RocketLaunch", 10f, -10f);
+			var rocket = Interactive<RocketLaunchControl>(gd, "RocketLaunch", 10f, -10f, 5007);
 			Set(rocket, "m_BlockingItem", "Item.Watch");
 			Set(rocket, "m_FinishAfterActivation", true);
 			Set(rocket, "m_CountdownSounds", Sounds("Rocket.3", "Rocket.2", "Rocket.1"));
@@ -515,7 +516,7 @@ namespace Host
 			Ui("TextName", inventoryItem, typeof(Text));
 			Ui("TextDetailName", Ui("DetailName", inventory), typeof(Text));
 			Ui("TextDetailDescription", Ui("DetailDescription", inventory), typeof(Text));
-			Ui("TextEmpty", inventory, typeof(LocalizedText));
+			Set(Ui("TextEmpty", inventory, typeof(LocalizedText)).GetComponent<LocalizedText>(), "m_TextID", 40001);
 
 			var offer = Ui("OfferView", frontend, typeof(OfferView));
 			Ui("ImageDisabled", Ui("ButtonPlayAd", offer, typeof(Image), typeof(Button)), typeof(Image));

@@ -95,7 +95,8 @@ namespace Game.Tests
 			Assert.Equal(before * 1.25f, Walk(), 1);
 		}
 
-		// Job 20's refusal: with one coin the pay button cannot be pressed; cancelling leaves no boost and the coin.
+		// Job 20's refusal: with one coin the pay button cannot be pressed; cancelling leaves no boost and the coin;
+		// a second offer, with two coins, is paid.
 		[Fact]
 		public void BoostMachineRefusesWithTooFewCoins()
 		{
@@ -113,6 +114,14 @@ namespace Game.Tests
 			Assert.Contains("coins 1", screen);
 			Assert.DoesNotContain("TextTime", screen);
 			Assert.Equal(0f, Play.Player.Attributes.MovementSpeed.Value);
+
+			// offered again with enough coins, it takes two and gives the boost
+			Take(14f);
+			Interact(-15f, -16f);
+			Play.Do("click ButtonPay");
+			Play.Wait(1.5f);
+			Assert.Contains("coins 0", Play.Screen());
+			Assert.Equal(0.25f, Play.Player.Attributes.MovementSpeed.Value, 3);
 		}
 
 		// Job 21: the radar unlocks the scan button; the scan shows the robot 24 m away on the radar until it ends.

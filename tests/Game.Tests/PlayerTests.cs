@@ -79,6 +79,11 @@ namespace Game.Tests
 				case "CarRide":
 					Play.Do("click ButtonInteract"); // the first tap arms the ride, the second sits in
 					Assert.Same(item.transform.Find("CameraHolder"), Camera.main.transform.parent);
+					Play.Wait(5.5f); // the ride ends: the camera returns and the player walks again
+					Assert.NotSame(item.transform.Find("CameraHolder"), Camera.main.transform.parent);
+					float z = Play.Player.Position.z;
+					Play.Do("move 0 -1 0.5");
+					Assert.True(Play.Player.Position.z < z - 0.3f, "the player cannot walk after the ride");
 					break;
 				case "HangingObject":
 					Assert.False(item.GetComponent<Rigidbody>().isKinematic);
@@ -154,7 +159,7 @@ namespace Game.Tests
 			Assert.Contains("Text \"Key\"", Play.Screen());
 		}
 
-		// Job 8: the wardrobe, the area spot and the carry-box each hide the player and let him out again.
+		// Job 8: the wardrobe, the area spot (which holds him still) and the carry-box each hide the player and let him out again.
 		[Fact]
 		public void HidesInFurnitureAreaSpotAndBox()
 		{
@@ -169,6 +174,8 @@ namespace Game.Tests
 			Assert.Contains("ButtonHide", Buttons());
 			Play.Do("click ButtonHide");
 			Assert.True(Play.Player.IsHidden, "not hidden in the area spot");
+			Play.Do("move 0 1 1");
+			Assert.Equal(-22f, Play.Player.Position.z, 2);
 			Play.Do("click ButtonHide");
 			Assert.False(Play.Player.IsHidden);
 

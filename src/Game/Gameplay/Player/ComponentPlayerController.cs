@@ -27,6 +27,7 @@ namespace Game.Gameplay
         private float m_ObjectPitch;
         private float m_ObjectYaw;
         private Trap m_Trap;
+        private IHidingPlace m_HidingPlace;
 
         #endregion
 
@@ -62,11 +63,15 @@ namespace Game.Gameplay
             base.OnInitialize(agent);
             m_Player = agent as Player;
             Messages.Subscribe(MessageID.Trap.Triggered, this, OnTrapTriggered);
+            Messages.Subscribe(MessageID.HidingPlace.PlayerEnter, this, OnHidingPlacePlayerEnter);
+            Messages.Subscribe(MessageID.HidingPlace.PlayerLeave, this, OnHidingPlacePlayerLeave);
         }
 
         protected override void OnDeinitialize(Agent agent)
         {
             Messages.Unsubscribe(MessageID.Trap.Triggered, this, OnTrapTriggered);
+            Messages.Unsubscribe(MessageID.HidingPlace.PlayerEnter, this, OnHidingPlacePlayerEnter);
+            Messages.Unsubscribe(MessageID.HidingPlace.PlayerLeave, this, OnHidingPlacePlayerLeave);
             base.OnDeinitialize(agent);
         }
 
@@ -112,7 +117,7 @@ namespace Game.Gameplay
             float yaw = Input.GetAxis("Mouse X") * sensitivity;
             float pitch = -Input.GetAxis("Mouse Y") * sensitivity;
 
-            IEnterableObject inObject = m_Player.InObject;
+            IEnterableObject inObject = GetInObject();
             if (inObject != m_LookObject)
             {
                 m_LookObject = inObject;
@@ -162,6 +167,23 @@ namespace Game.Gameplay
             m_Trap = sender as Trap;
         }
 
+        private void OnHidingPlacePlayerEnter(object sender, object data)
+        {
+            m_HidingPlace = sender as IHidingPlace;
+        }
+
+        private void OnHidingPlacePlayerLeave(object sender, object data)
+        {
+            m_HidingPlace = null;
+        }
+
+        // The player is inside an object only while the object says so (a car ride ends without an exit).
+        private IEnterableObject GetInObject()
+        {
+            IEnterableObject inObject = m_Player.InObject;
+            return inObject != null && inObject.IsPlayerInside ? inObject : null;
+        }
+
         private void TurnBody(float yaw)
         {
             if (yaw == 0f)
@@ -174,8 +196,13 @@ namespace Game.Gameplay
 
         private void UpdateMovement(float deltaTime)
         {
-            IEnterableObject inObject = m_Player.InObject;
+            IEnterableObject inObject = GetInObject();
             if (inObject != null && !inObject.CanMove)
+            {
+                return;
+            }
+            // A hiding place the player cannot move in (an area spot) holds him while he hides there.
+            if (m_HidingPlace != null && !m_HidingPlace.CanMove && m_Player.IsHidden)
             {
                 return;
             }
