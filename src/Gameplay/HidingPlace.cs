@@ -126,6 +126,9 @@ namespace Game.Gameplay
                 break;
             }
 
+            if (triggerCollider == null)
+                return;
+
             Gizmos.color = new Color(0, 255, 0, 0.25f);
             var matrix = Matrix4x4.TRS(transform.position, transform.rotation, transform.lossyScale);
             Gizmos.matrix = matrix;

@@ -47,7 +47,7 @@ namespace Game.Gameplay
             base.OnDeactivated();
 
             if (m_State == EState.Inside)
-                GameplayDirector.Player.ReturnCamera();
+                Exit(GameplayDirector.Player);
 
             m_State = EState.Inactive;
         }

@@ -272,7 +272,7 @@ namespace Game.Gameplay
             for(int i = 0; i < length; ++i)
             {
                 InteractiveObject item = m_RemotelyControlledItems[i];
-                if (item.IsFinished)
+                if (item == null || item.IsFinished)
                 {
                     continue;
                 }

@@ -177,7 +177,7 @@ namespace Game.Gameplay
             m_HidingPlace = null;
         }
 
-        // The player is inside an object only while the object says so (a car ride ends without an exit).
+        // The player is inside an object only while the object says so.
         private IEnterableObject GetInObject()
         {
             IEnterableObject inObject = m_Player.InObject;

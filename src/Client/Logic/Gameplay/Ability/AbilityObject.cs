@@ -34,6 +34,10 @@ namespace Game.Gameplay
 
 		public void Deactivate()
 		{
+			if (gameObject.activeSelf == false)
+			{
+				return;
+			}
 			OnDeactivate();
 			gameObject.SetActive(false);
 		}

@@ -52,6 +52,8 @@ namespace Game.Gameplay
         void IGameplayObject.Deinitialize()
         {
             m_AgentEnter = null;
+            m_AgentExit = null;
+            m_AgentStay = null;
         }
 
         void IGameplayObject.Reset()

@@ -180,7 +180,7 @@ namespace Game.Gameplay
 
         private void UpdateEffect(float deltaTime) 
         {
-            if (SpawnPoint == null)
+            if (SpawnPoint == null || m_IsFinished)
             {
                 return;
             }

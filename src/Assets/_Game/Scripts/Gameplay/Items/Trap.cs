@@ -133,11 +133,12 @@ namespace Game.Gameplay
             {
                 return;
             }
-            m_Player = collider.GetComponentInParent<Player>();
-            if (m_Player.IsHidden)
+            var player = collider.GetComponentInParent<Player>();
+            if (player.IsHidden)
             {
                 return;
             }
+            m_Player = player;
 
             PlayAnimation();
             Messages.Send(MessageID.Trap.Triggered, this);

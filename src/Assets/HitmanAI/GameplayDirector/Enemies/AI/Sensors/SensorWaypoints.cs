@@ -139,7 +139,7 @@ namespace Game.Gameplay
             // reset used if no waypoint
             if (this.m_AvailableWaypoints.IsEmpty())
             {
-                this.m_AvailableWaypoints.AddRange(m_UsedWaypoints);
+                this.m_AvailableWaypoints.AddRange(m_WorkingList);
                 this.m_UsedWaypoints.Clear();
             }
 

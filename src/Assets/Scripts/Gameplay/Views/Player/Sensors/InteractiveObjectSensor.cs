@@ -136,6 +136,7 @@ namespace Game.Gameplay
                 }
 
                 SetActiveInteraction(scannedObject);
+                break;
             }
         }
 

@@ -18,7 +18,7 @@ namespace Game.Gameplay.AI
             {
                 return;
             }
-            m_Duration -= Time.deltaTime;
+            m_Duration -= deltaTime;
             if (m_Duration <= 0)
             {
                 IsFinished = true;
