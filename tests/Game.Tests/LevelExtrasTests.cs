@@ -162,7 +162,8 @@ namespace Game.Tests
 			Assert.NotEqual(typeof(CharmedState).FullName, robot.GetComponent<AIStateMachine>().CurrentState);
 		}
 
-		// Job 23: the script activator spawns the NPC, which walks to its target, waits 2 s there and despawns.
+		// Job 23: the script activator spawns the NPC, which walks to its target (walk animation on, then off), waits 2 s
+		// there and despawns.
 		[Fact]
 		public void ScriptActivatorSpawnsAnNpcThatRunsItsScript()
 		{
@@ -171,10 +172,12 @@ namespace Game.Tests
 			Play.Teleport(-5f, -22f);
 			Play.Wait(0.2f);
 			var npc = Assert.Single(Object.FindObjectsOfType<NPC>());
+			Assert.True(npc.Animator.GetBool("Walk"), "the NPC does not walk");
 
 			// 3.6 m at 1.5 m/s: there in about 2.1 s, then 2 s of waiting
 			Play.Wait(2.4f);
 			Assert.True(Vector3.Distance(npc.Position, new Vector3(-8f, 0f, -28f)) <= 0.5f, "the NPC did not walk to its target");
+			Assert.False(npc.Animator.GetBool("Walk"), "the waiting NPC still walks");
 			Play.Wait(1f);
 			Assert.Single(Object.FindObjectsOfType<NPC>());
 			Play.Wait(1.4f);

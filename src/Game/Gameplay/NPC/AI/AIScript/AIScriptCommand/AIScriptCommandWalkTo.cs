@@ -17,6 +17,7 @@ namespace Game.Gameplay.AI
         protected override void OnDeactivate()
         {
             Owner.NavMeshAgent.isStopped = true;
+            SetAnimation(false);
             base.OnDeactivate();
         }
         protected override void OnUpdate(float deltaTime)
