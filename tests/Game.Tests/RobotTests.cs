@@ -125,6 +125,28 @@ namespace Game.Tests
 			Assert.True(Play.WaitUntil(() => robot.IsAlert, 6f), "the robot did not answer the alarm");
 		}
 
+		// The panel turns the lasers at (2,14) off too (Normal: alarm zones are off on Easy), and they come back on after
+		// the deactivation time.
+		[Fact]
+		public void ThePanelDisablesTheAlarmZoneForAWhile()
+		{
+			var director = Play.Round("Normal");
+			var zone = GameObject.Find("AlarmZone");
+			var alarm = zone.GetComponent<AudioSource>();
+			Teleport(-25f, -17f);
+			Play.Wait(0.5f);
+			Play.Do("click ButtonInteract");
+			Teleport(zone.transform.position);
+			Play.Wait(0.5f);
+			Assert.False(alarm.isPlaying, "disabled lasers raised the alarm");
+
+			Teleport(0f, -40f);
+			FastForward(director.GameSettings.Security.DeactivationDuration + 1f);
+			Assert.True(zone.transform.Find("Lasers").gameObject.activeSelf, "the lasers stay off");
+			Teleport(zone.transform.position);
+			Assert.True(alarm.isPlaying, "no alarm");
+		}
+
 		// With time a calm robot walks to the emote point at (20,40) and shows its bubble there, hidden again when done.
 		[Fact]
 		public void RobotEmotesAtTheEmotePointWithItsBubble()

@@ -97,6 +97,8 @@ namespace Game.Gameplay
             if (m_DisabledTime > 0)
             {
                 m_DisabledTime -= deltaTime;
+                if (m_DisabledTime <= 0)
+                    IsActive = true;
                 return;
             }
 
