@@ -64,6 +64,28 @@ namespace Game.Tests
 			Assert.Contains("StartView", Play.Line("views"));
 		}
 
+		// The level's timed messages: each shows on the HUD's message line its delay after the round starts or after
+		// the one before.
+		[Fact]
+		public void TimedMessagesShowOnTheMessageLine()
+		{
+			Play.Menu();
+			var settings = Game.Settings.SettingsManager.Instance.GameSettings;
+			var kept = settings.Messages;
+			settings.Messages = new[] { new Game.Settings.MessageSettings { TextID = 4030, Delay = 2f }, new Game.Settings.MessageSettings { TextID = 4130, Delay = 3f } };
+			try
+			{
+				Play.Round();
+				Assert.DoesNotContain("TextMessage", Play.Line("texts"));
+				Assert.True(Play.WaitUntil(() => Play.Line("texts").Contains("TextMessage \"Speed boost\""), 3f), "no first message");
+				Assert.True(Play.WaitUntil(() => Play.Line("texts").Contains("TextMessage \"Move faster for a while.\""), 4f), "no second message");
+			}
+			finally
+			{
+				settings.Messages = kept;
+			}
+		}
+
 		// Job 13
 		[Fact]
 		public void WishCounterOpensWishListAndInventory()

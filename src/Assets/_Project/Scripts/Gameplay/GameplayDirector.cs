@@ -125,7 +125,7 @@ namespace Game.Gameplay
             if (Lives >= MaxLives) return;
 
             ++Lives;
-            Messages.Send(MessageID.Player.LivesChanged, sender: true, param: null);
+            Messages.Send(MessageID.Player.LivesChanged, sender: this, param: null);
         }
 
         void OnDestroy()
@@ -291,6 +291,7 @@ namespace Game.Gameplay
 
             var message = m_Messages[0];
             m_Messages.RemoveAt(0);
+            ScheduleNextPlayerSpeakMessage();
             
             Messages.Send(MessageID.Game.Message, this, param: message);
         }
@@ -391,6 +392,7 @@ namespace Game.Gameplay
             startView.Close();
 
             IsGameRunning = true;
+            ScheduleNextPlayerSpeakMessage();
         }
 
         private void CreateStartDateTime()
