@@ -256,6 +256,27 @@ namespace Game.Tests
 			Assert.Equal(secondHears, director.Enemies[1].Targets.Target.Type == ETargetType.Object);
 		}
 
+		// What a robot sees and loses is kept as facts from a shared pool; once forgotten (VisualTargetLifetime) each
+		// goes back to the pool, so the pool's facts in use are as many as before.
+		[Fact]
+		public void ForgottenFactsGoBackToThePool()
+		{
+			var director = Play.Round("Easy");
+			var robot = director.Enemies.Single();
+			var used = (System.Collections.IList)typeof(FactsManager).GetField("m_FactUsed", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
+			int before = used.Count;
+			for (int i = 0; i < 3; i++)
+			{
+				Teleport(0f, -22f);
+				Assert.True(SeesFrom(robot, new Vector3(0f, 0f, -30f)), "not seen");
+				Teleport(0f, 40f);
+				Play.Wait(0.1f);
+			}
+			Teleport(0f, -40f);
+			PlaceRobot(robot, new Vector3(0f, 0f, 80f), Vector3.forward);
+			Assert.True(FastForward(robot.AIConfig.VisualTargetLifetime + 5f, () => used.Count == before), (used.Count - before) + " facts never returned");
+		}
+
 		// AIStateMachine keeps the last valid state: idle when calm, pursuit of a player in sight, attack (the catch)
 		// once he is within CatchRange.
 		[Fact]

@@ -89,6 +89,8 @@ namespace Game.Gameplay
             {
                 SendFact(fact);
             }
+
+            this.ReturnFact(fact);
         }
 
         public void Clean()
