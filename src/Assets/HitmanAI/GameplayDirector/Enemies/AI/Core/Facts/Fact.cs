@@ -33,6 +33,7 @@ namespace Game.Gameplay.AI
             this.TargetObject = null;
             this.Position = Vector3.zero;
             IsValid = true;
+            IsInspected = false;
         }
 
         public void Update(Fact copyFrom)
