@@ -46,6 +46,9 @@ namespace Game.RPG
                 if (data.Duration > 0)
                 {
                     AddExpirabledata(modifier, data);
+
+                    if (!m_Expirables.Exists(obj => obj.Data == data))
+                        continue;
                 }
 
                 attribute.Register(data);
