@@ -62,7 +62,7 @@ namespace UnityEngine
 			return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
 		}
 
-		private static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDistanceDelta)
+		public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDistanceDelta)
 		{
 			Vector3 delta = target - current;
 			float dist = delta.magnitude;

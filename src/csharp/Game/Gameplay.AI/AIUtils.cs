@@ -39,7 +39,7 @@ namespace Game.Gameplay.AI
 
 				dir = data.endPos - linkMove.transform.position;
 
-				linkMove.transform.position += (dir.normalized * speed) * Time.deltaTime;
+				linkMove.transform.position = Vector3.MoveTowards(linkMove.transform.position, data.endPos, speed * Time.deltaTime);
 
 				// Rotation:
 				if (dir.normalized.magnitude > 0f)
