@@ -99,6 +99,20 @@ namespace Game.Gameplay
             base.OnRespawn(agent);
 
             CleanSensors();
+            for (int i = 0; i < m_ComponentSensors.Count; i++)
+            {
+                ((IAgentComponent)m_ComponentSensors[i]).Respawn(agent);
+            }
+        }
+
+        protected override void OnRespawned(Agent agent)
+        {
+            base.OnRespawned(agent);
+
+            for (int i = 0; i < m_ComponentSensors.Count; i++)
+            {
+                ((IAgentComponent)m_ComponentSensors[i]).Respawned(agent);
+            }
         }
 
         protected override void OnUpdate(float deltaTime)
