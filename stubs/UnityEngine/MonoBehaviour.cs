@@ -27,5 +27,10 @@ namespace UnityEngine
 				Coroutines.Stop(routine);
 			}
 		}
+
+		public void StopAllCoroutines()
+		{
+			Coroutines.StopAll(this);
+		}
 	}
 }

@@ -82,6 +82,7 @@ namespace Game.Tests
 			string offer = Play.Screen();
 			Assert.Contains("views: OfferView", offer);
 			Assert.Contains("TextTitle \"Boost machine\"", offer);
+			Assert.Equal(5003, Play.Find<LocalizedText>("TextTitle").TextID);
 			Assert.Contains("TextDescription \"SPEED +25%\"", offer);
 			Assert.Contains("TextPrice \"2\"", offer);
 			Play.Do("click " + button);
@@ -139,6 +140,20 @@ namespace Game.Tests
 			Assert.Contains("TextDistance \"24 m\"", Play.Screen());
 			Play.Wait(5f);
 			Assert.DoesNotContain("TextDistance", Play.Screen());
+		}
+
+		// Job 21: a robot found again (as the scan reports it) while its marker fades out at the scan's end stays shown.
+		[Fact]
+		public void RadarKeepsARobotFoundAgainWhileItsMarkerFades()
+		{
+			Play.Round("Easy");
+			Take(-20f);
+			Play.Teleport(0f, 10f);
+			Play.Do("click ButtonAbility");
+			Play.Wait(5.2f);
+			Messages.Send(MessageID.Radar.Contact, null, Play.Director.Enemies[0]);
+			Play.Wait(1.5f);
+			Assert.Contains("TextDistance", Play.Screen());
 		}
 
 		// Job 21: the decoy kit unlocks the decoy; it charms the robot, which leaves the player in plain view alone

@@ -22,6 +22,6 @@ public static class StringExtensions
 			return str;
 		}
 
-		return str.Replace(@"\n", "\n\r");
+		return str.Replace(@"\n", "\n");
 	}
 }

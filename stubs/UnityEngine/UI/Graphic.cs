@@ -18,6 +18,11 @@ namespace UnityEngine.UI
 			set { m_RaycastTarget = value; }
 		}
 
+		// Unity rebuilds the drawn mesh and layout on the next frame; with nothing drawn this has no effect.
+		public virtual void SetAllDirty()
+		{
+		}
+
 		// Unity tweens only the CanvasRenderer's tint here, never `color`; with nothing drawn these have no effect.
 		public virtual void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale)
 		{

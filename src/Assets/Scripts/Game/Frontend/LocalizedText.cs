@@ -62,6 +62,7 @@ public class LocalizedText: UnityEngine.UI.Text
 	private void SetTextDirty()
 	{
 		m_DisplayText = null;
+		this.SetAllDirty();
 	}
 
 	private void SetText_Internal(string value)
@@ -71,7 +72,8 @@ public class LocalizedText: UnityEngine.UI.Text
 
 	private void SetTextID_Internal(int id)
 	{
-		m_DisplayText = id == 0 ? string.Empty : LocalizationManager.GetText(id);
+		m_TextID = id;
+		m_DisplayText = id == 0 ? string.Empty : FixText(LocalizationManager.GetText(id));
 	}
 
 	// Statics
@@ -83,6 +85,6 @@ public class LocalizedText: UnityEngine.UI.Text
 			return value;
 		}
 
-		return value.Replace("\\n", "\n\r");
+		return value.Replace("\\n", "\n");
 	}
 }

@@ -42,6 +42,7 @@ namespace Game.GUI
 
             if (isActive)
             {
+                StopAllCoroutines();
                 gameObject.SetActive(isActive);
                 m_TweenStart.Begin();
                 m_RangeTimer  = 1f;
