@@ -13,9 +13,9 @@ namespace Game.Tests
 	// The rules under every job: settings found by category and id, and the texts' fallbacks.
 	public class SettingsAndTextsTests
 	{
-		// Categories come from [SettingsCategory]; each one's data loads, every settings is found by "Category.ID",
-		// and every settings id the data names ([SettingsID] fields) is empty ("none": no settings) or resolves to
-		// settings of the declared type.
+		// Categories come from [SettingsCategory]; each one's data loads (a category without data is empty), every
+		// settings is found by "Category.ID", and every settings id the data names ([SettingsID] fields) is empty
+		// ("none": no settings) or resolves to settings of the declared type.
 		[Fact]
 		public void SettingsAreFoundByCategoryAndId()
 		{
@@ -23,7 +23,8 @@ namespace Game.Tests
 			var categories = SettingsManager.GetAllCategories();
 			Assert.Equal(new[] { "Ability", "Agent", "Attribute", "Booster", "Emote", "IAP", "InventoryItem", "Item", "Person" }, categories.OrderBy(c => c, StringComparer.Ordinal));
 
-			var all = categories.SelectMany(category => SettingsManager.Instance.GetCategory(category) ?? Enumerable.Empty<Settings.Settings>()).ToList();
+			var all = categories.SelectMany(category => SettingsManager.Instance.GetCategory(category)).ToList();
+			Assert.Empty(SettingsManager.Instance.GetCategory("Quest"));
 			foreach (var category in categories)
 			{
 				Assert.Contains(all, settings => settings.Category == category);

@@ -6,15 +6,15 @@ using Xunit;
 
 namespace Game.Tests
 {
-	// The wish-list rules: the person's generator amount range (max exclusive, as Random.Range) and item conflicts.
+	// The wish-list rules: the person's generator amount range (both bounds included) and item conflicts.
 	public class WishListRulesTests
 	{
 		[Theory]
-		[InlineData("", 3, 4, 3)]
-		[InlineData("", 1, 2, 1)]
-		[InlineData("", 0, 1, 0)]
-		[InlineData("Item.Teddy", 3, 4, 2)]
-		public void GeneratesTheAmountWithoutConflicts(string vaseConflict, int min, int max, int expected)
+		[InlineData("", 3, 4, "3")]
+		[InlineData("", 1, 2, "1 2")]
+		[InlineData("", 0, 1, "0 1")]
+		[InlineData("Item.Teddy", 3, 4, "2")]
+		public void GeneratesTheAmountWithoutConflicts(string vaseConflict, int min, int max, string counts)
 		{
 			Play.Menu();
 			var persons = new List<PersonSettings>();
@@ -28,11 +28,16 @@ namespace Game.Tests
 				vase.ConflictingItem = vaseConflict;
 				amount.Min = min;
 				amount.Max = max;
-				var wishes = new List<Wish>();
-				new WishlistGenerator().GenerateWishlist(wishes);
-				Assert.Equal(expected, wishes.Count);
-				Assert.Equal(wishes.Count, wishes.Select(wish => wish.Item.ID).Distinct().Count());
-				Assert.False(vaseConflict.Length > 0 && wishes.Any(wish => wish.Item.ID == "Item.Vase") && wishes.Any(wish => wish.Item.ID == "Item.Teddy"), "conflicting wishes");
+				var seen = new SortedSet<int>();
+				for (int i = 0; i < 10; i++)
+				{
+					var wishes = new List<Wish>();
+					new WishlistGenerator().GenerateWishlist(wishes);
+					seen.Add(wishes.Count);
+					Assert.Equal(wishes.Count, wishes.Select(wish => wish.Item.ID).Distinct().Count());
+					Assert.False(vaseConflict.Length > 0 && wishes.Any(wish => wish.Item.ID == "Item.Vase") && wishes.Any(wish => wish.Item.ID == "Item.Teddy"), "conflicting wishes");
+				}
+				Assert.Equal(counts, string.Join(" ", seen));
 			}
 			finally
 			{

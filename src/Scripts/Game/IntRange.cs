@@ -20,7 +20,7 @@ namespace Game
 
         public int GetRandomValue()
         {
-            return Random.Range(Min, Max);
+            return Random.Range(Min, Max + 1);
         }
 
         public bool IsInRange(int value)

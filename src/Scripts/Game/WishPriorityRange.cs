@@ -21,7 +21,7 @@ namespace Game
 
         public EWishPriority GetRandomValue()
         {
-            return (EWishPriority)Random.Range((int)Min, (int)Max);
+            return (EWishPriority)Random.Range((int)Min, (int)Max + 1);
         }
 
         public bool IsInRange(EWishPriority priority)

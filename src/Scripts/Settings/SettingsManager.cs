@@ -45,9 +45,8 @@ namespace Game.Settings
 
 		public IList<Settings> GetCategory(string category)
 		{
-			var result = new List<Settings>();
-			m_SettingsTable.TryGetValue(category, out result);
-			return result;
+			List<Settings> result;
+			return m_SettingsTable.TryGetValue(category, out result) ? result : new List<Settings>();
 		}
 
 		public static void GetCategory<T>(string category, List<T> result) where T: Settings
@@ -71,6 +70,8 @@ namespace Game.Settings
 				return null;
 
 			string category = GetCategoryFromID(settingsID);
+			if (!Instance.m_SettingsTable.ContainsKey(category))
+				return null;
 			T setting = Instance.m_SettingsTable[category].Find(obj => obj.ID == settingsID) as T;
 
 			return setting;

@@ -49,6 +49,7 @@ namespace Game.GUI
 		{
 			base.OnOpen ();
 			IsFadeOutClosing = false;
+			m_Background.CrossFadeColor (Color.white, 0.0f, true, true);
 
 			if (m_FadeInDuration <= 0)
 			{
@@ -96,6 +97,7 @@ namespace Game.GUI
 		{
 			m_CurrentTime = 0.0f;
 			m_IsFadingOut = true;
+			m_Background.CrossFadeColor (m_FromColor, m_FadeOutDuration, true, true);
 
 			if (m_FadeOutDuration <= 0)
 			{
@@ -122,7 +124,6 @@ namespace Game.GUI
 		{
 			m_Background.color = Color.Lerp (m_ToColor, m_FromColor, m_CurrentTime);
 			m_CurrentTime += (m_FadeOutDuration > 0) ? Time.deltaTime / m_FadeOutDuration : 10; // Magic number - speed value
-			m_Background.CrossFadeColor (m_FromColor, m_FadeOutDuration, true, true);
 			OnAlphaChanged (m_Background.color.a);
 
 			if (IsFadeOutFinished () == false)
