@@ -54,7 +54,7 @@ public static class ArrayExtensions
 		for (int i = 0; i < array.SafeLength(); i++)
 		{
 			var value = array[i];
-			if (value.Equals(item))
+			if (Equals(value, item))
 			{
 				return true;
 			}

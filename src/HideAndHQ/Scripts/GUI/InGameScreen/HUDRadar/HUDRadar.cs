@@ -26,7 +26,7 @@ namespace Game.GUI
         private readonly WaitForSeconds m_WaitFor = new WaitForSeconds(0.5f);
 
         private float Width  => Screen.width  - Screen.width  * m_ScreenOffset.x;
-        private float Height => Screen.height - Screen.width * m_ScreenOffset.y;
+        private float Height => Screen.height - Screen.height * m_ScreenOffset.y;
 
         protected override void OnInitialize()
         {
@@ -52,7 +52,7 @@ namespace Game.GUI
                     continue;
                 }
 
-                Destroy(go);
+                Destroy(go.gameObject);
             }
 
             m_RadarItems.Clear();
