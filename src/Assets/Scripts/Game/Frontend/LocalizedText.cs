@@ -68,12 +68,14 @@ public class LocalizedText: UnityEngine.UI.Text
 	private void SetText_Internal(string value)
 	{
 		m_DisplayText = FixText(value);
+		this.SetAllDirty();
 	}
 
 	private void SetTextID_Internal(int id)
 	{
 		m_TextID = id;
 		m_DisplayText = id == 0 ? string.Empty : FixText(LocalizationManager.GetText(id));
+		this.SetAllDirty();
 	}
 
 	// Statics
