@@ -51,7 +51,7 @@ namespace Game
 			PlayerPrefs.Save();
 		}
 
-		public static float GetMusiVolume()
+		public static float GetMusicVolume()
 		{
 			return PlayerPrefs.GetFloat("Music", 0.5f);
 		}

@@ -263,7 +263,7 @@ namespace Game.Gameplay
             
             LoadGameplayObjects();
             SpawnItems();
-            MusicVolume = UserSettings.GetMusiVolume();
+            MusicVolume = UserSettings.GetMusicVolume();
             
             m_Messages.AddRange(GameSettings.Messages);
             Messages.Subscribe(MessageID.Player.Catched, this, OnPlayerCatched);
