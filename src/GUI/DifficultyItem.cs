@@ -51,7 +51,7 @@ namespace Game.GUI
 			m_TextRobots = this.GetComponentInChildren<Text> ("TextRobotsCounter", true);
 			m_TextGifts = this.GetComponentInChildren<Text> ("TextGiftsCounter", true);
 
-			var settings = SettingsManager.Instance.GameSettings.GetDificultySettings (m_Difficulty);
+			var settings = SettingsManager.Instance.GameSettings.GetDifficultySettings (m_Difficulty);
 			m_TextRobots.text = $"{settings.NumberOfRobots}x";
 			m_TextGifts.text = $"{(decimal) (settings.MinWishesToFulfill * 100)}%";
 

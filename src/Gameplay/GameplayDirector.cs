@@ -458,7 +458,7 @@ namespace Game.Gameplay
             {
                 diff = m_InitialDifficulty;
             }
-            Difficulty = GameSettings.GetDificultySettings(diff);
+            Difficulty = GameSettings.GetDifficultySettings(diff);
             
             var difItems = GetComponentsInChildren<DifficultyControlledItem>(false);
             foreach (var difItem in difItems)

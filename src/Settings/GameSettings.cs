@@ -158,7 +158,7 @@ namespace Game.Settings
 		public int PremiumStartLives = 4;
 		public int MaxLives = 4;
 		
-		public DifficultySettings GetDificultySettings(EDifficulty type)
+		public DifficultySettings GetDifficultySettings(EDifficulty type)
 		{
 			foreach(var item in Dificulties)
 			{
