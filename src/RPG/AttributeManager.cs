@@ -45,7 +45,7 @@ namespace Game.RPG
 
                 if (data.Duration > 0)
                 {
-                    AddExpirabledata(modifier, data);
+                    AddExpirableData(modifier, data);
 
                     if (!m_Expirables.Exists(obj => obj.Data == data))
                         continue;
@@ -55,10 +55,10 @@ namespace Game.RPG
             }
         }
 
-        public void Unregister(IAttributeModifier modifer)
+        public void Unregister(IAttributeModifier modifier)
         {
             m_AttributeData.Clear();
-            modifer.GetModifiers(m_AttributeData);
+            modifier.GetModifiers(m_AttributeData);
 
             for (int i = 0; i < m_AttributeData.Count; i++)
             {
@@ -149,7 +149,7 @@ namespace Game.RPG
             Messages.Send(MessageID.Booster.Removed, this, data);
         }
 
-        private void AddExpirabledata(IAttributeModifier modifier, AttributeData data)
+        private void AddExpirableData(IAttributeModifier modifier, AttributeData data)
         {
             var expirable = GetExpirableData(modifier, data);
 
