@@ -29,8 +29,8 @@ namespace Game.Utils
 			float currentDistance = startDistance;
 			float currentRadius = sphereRadius;
 
-			float angleFul = 360f;
-			scanAngle = scanAngle > 0 ? scanAngle : angleFul / 12f;
+			float fullAngle = 360f;
+			scanAngle = scanAngle > 0 ? scanAngle : fullAngle / 12f;
 			Vector3 anglesStep = new Vector3(0, scanAngle, 0);
 
 			//step to increase distance from starting point (holder forward)
@@ -40,7 +40,7 @@ namespace Game.Utils
 				Vector3 testPosition = pivot + (forward * distance);
 				
 				//increase the angle to fully rotate around holder
-				while (currentAngle < angleFul && !found)
+				while (currentAngle < fullAngle && !found)
 				{
 					if (checkedPositions != null)
 					{
