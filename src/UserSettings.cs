@@ -116,8 +116,7 @@ namespace Game
 		public static bool GetIsInventoryTutorialDone()
 		{
 			int value = PlayerPrefs.GetInt("InventoryTutorial");
-			bool isTrue = System.Convert.ToBoolean(value);
-			return isTrue;
+			return System.Convert.ToBoolean(value);
 		}
 
 		public static void SetIAP(IAPItemSettings settings, bool owned)

@@ -86,8 +86,7 @@ public static class CollectionExtensions
 			return 0;
 		}
 
-		var randomIndex = UnityEngine.Random.Range(0, count);
-		return randomIndex;
+		return UnityEngine.Random.Range(0, count);
 	}
 
 	public static int GetLastIndex<T>(this IList<T> list)

@@ -72,9 +72,7 @@ namespace Game.Settings
 			string category = GetCategoryFromID(settingsID);
 			if (!Instance.m_SettingsTable.ContainsKey(category))
 				return null;
-			T setting = Instance.m_SettingsTable[category].Find(obj => obj.ID == settingsID) as T;
-
-			return setting;
+			return Instance.m_SettingsTable[category].Find(obj => obj.ID == settingsID) as T;
 		}
 
 		public static List<string> GetAllCategories()
@@ -134,8 +132,7 @@ namespace Game.Settings
 			if (string.IsNullOrEmpty(settingsID))
 				return string.Empty;
 			
-			var category = settingsID.Substring(0, settingsID.IndexOf('.'));
-			return category;
+			return settingsID.Substring(0, settingsID.IndexOf('.'));
 		}
 	}
 }
