@@ -25,7 +25,7 @@ namespace Game.RPG
         public void Initialize()
         {
             var settings = new List<AttributeSettings>(8);
-            SettingsManager.GetCategory<AttributeSettings>("Attribute", settings);
+            SettingsManager.GetCategory<AttributeSettings>(AttributeSettings.CATEGORY, settings);
 
             MovementSpeed = new Attribute(settings.Find(obj => obj.AttributeType == EAttributeType.MovementSpeed));
             m_Attributes.Add(MovementSpeed);
