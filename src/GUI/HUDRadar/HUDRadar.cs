@@ -78,7 +78,7 @@ namespace Game.GUI
             {
                 var item = m_RadarItems[i];
 
-                if (!item.IsActiate)
+                if (!item.IsActivated)
                 {
                     continue;
                 }
@@ -108,7 +108,7 @@ namespace Game.GUI
                 {
                     var item = m_RadarItems[i];
 
-                    if (!item.IsActiate)
+                    if (!item.IsActivated)
                     {
                         continue;
                     }
@@ -187,7 +187,7 @@ namespace Game.GUI
             {
                 var item = Instantiate(m_Prefab, transform);
                 item.Target = patrol;
-                item.Initialized_Internal(player);
+                item.Initialize_Internal(player);
                 item.gameObject.SetActive(false);
                 m_RadarItems.Add(item);
             }
@@ -201,7 +201,7 @@ namespace Game.GUI
             {
                 var item = m_RadarItems[i];
 
-                if (!item.IsActiate)
+                if (!item.IsActivated)
                 {
                     continue;
                 }
