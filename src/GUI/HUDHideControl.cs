@@ -60,10 +60,10 @@ namespace Game.GUI
 			base.OnUpdate();
 		}
 
-		private void ShowImage(bool isHiden)
+		private void ShowImage(bool isHidden)
 		{
-			m_ImageHide.gameObject.SetActive(isHiden == false);
-			m_ImageUnhide.gameObject.SetActive(isHiden == true);
+			m_ImageHide.gameObject.SetActive(isHidden == false);
+			m_ImageUnhide.gameObject.SetActive(isHidden == true);
 		}
 	}
 }

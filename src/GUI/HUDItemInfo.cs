@@ -24,7 +24,7 @@ namespace Game.GUI
 
 		private RectTransform m_Name;
 
-		private TweenSequence m_TwenInfoShow;
+		private TweenSequence m_TweenInfoShow;
 
 		private TweenSequence m_TweenInfoHide;
 
@@ -39,7 +39,7 @@ namespace Game.GUI
 				SetName(name);
 				SetDescription(description);
 				SetIcon(icon);
-				m_TwenInfoShow.BeginSequence();
+				m_TweenInfoShow.BeginSequence();
 				OnShow();
 			}
 		}
@@ -68,7 +68,7 @@ namespace Game.GUI
 			{
 				if (tweenSequence.sequenceName == "InfoShow")
 				{
-					m_TwenInfoShow = tweenSequence;
+					m_TweenInfoShow = tweenSequence;
 				}
 				else
 				{

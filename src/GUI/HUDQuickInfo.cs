@@ -68,7 +68,7 @@ namespace Game.GUI
 			ShowTextMessage(50000, 0);
 		}
 
-		private void OnSecurityDeactivated(object senser, object data)
+		private void OnSecurityDeactivated(object sender, object data)
 		{
 			var delay = (float) data;
 			var header = LocalizationManager.GetText(50002);

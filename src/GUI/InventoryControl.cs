@@ -11,7 +11,7 @@ namespace Game.GUI
 	{
 		// Fields
 
-		private GridLayoutGroup m_Invnetory;
+		private GridLayoutGroup m_Inventory;
 		private InventoryItemControl m_InventoryItemPrefab;
 
 		private Text m_DetailName;
@@ -19,7 +19,7 @@ namespace Game.GUI
 
 		private LocalizedText m_TextEmpty;
 
-		private List<InventoryItemControl> m_InventotyItems = new List<InventoryItemControl>(16);
+		private List<InventoryItemControl> m_InventoryItems = new List<InventoryItemControl>(16);
 
 		// Methods
 
@@ -27,8 +27,8 @@ namespace Game.GUI
 		{
 			base.OnInitialize();
 
-			m_Invnetory = this.GetComponentInChildren<GridLayoutGroup>(true);
-			m_InventoryItemPrefab = m_Invnetory.GetComponentInChildren<InventoryItemControl>(true);
+			m_Inventory = this.GetComponentInChildren<GridLayoutGroup>(true);
+			m_InventoryItemPrefab = m_Inventory.GetComponentInChildren<InventoryItemControl>(true);
 
 			m_DetailName = this.GetComponentInChildren<Text>("TextDetailName", true);
 			m_DetailDescription = this.GetComponentInChildren<Text>("TextDetailDescription", true);
@@ -77,24 +77,24 @@ namespace Game.GUI
 					continue;
 				}
 
-				if (m_InventotyItems.Exists(obj => obj.Settings.ID == item.ID))
+				if (m_InventoryItems.Exists(obj => obj.Settings.ID == item.ID))
 				{
 					continue;
 				}
 
-				var newInventoryItem = GameObject.Instantiate<InventoryItemControl>(m_InventoryItemPrefab, m_Invnetory.transform);
+				var newInventoryItem = GameObject.Instantiate<InventoryItemControl>(m_InventoryItemPrefab, m_Inventory.transform);
 				newInventoryItem.gameObject.SetActive(true);
 
 				newInventoryItem.Initialize();
 				newInventoryItem.Settings = item;
 
-				m_InventotyItems.Add(newInventoryItem);
+				m_InventoryItems.Add(newInventoryItem);
 			}
 		}
 
 		private void RegisterHandlers()
 		{
-			foreach (var item in m_InventotyItems)
+			foreach (var item in m_InventoryItems)
 			{
 				item.Clicked += this.OnInventoryItemClicked;
 			}
@@ -102,7 +102,7 @@ namespace Game.GUI
 
 		private void UnregisterHandlers()
 		{
-			foreach (var item in m_InventotyItems)
+			foreach (var item in m_InventoryItems)
 			{
 				item.Clicked -= this.OnInventoryItemClicked;
 			}
@@ -122,12 +122,12 @@ namespace Game.GUI
 
 			m_DetailName.transform.parent.gameObject.SetActive(!m_DetailName.text.IsNullOrEmpty());
 			m_DetailDescription.transform.parent.gameObject.SetActive(!m_DetailDescription.text.IsNullOrEmpty());
-			m_TextEmpty.gameObject.SetActive(m_InventotyItems.IsEmpty() == visibility);
+			m_TextEmpty.gameObject.SetActive(m_InventoryItems.IsEmpty() == visibility);
 		}
 
 		private void SetDefaultFocus()
 		{
-			var item = m_InventotyItems.GetFirstOrDefault();
+			var item = m_InventoryItems.GetFirstOrDefault();
 			if (item == null)
 			{
 				return;
