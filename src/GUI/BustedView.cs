@@ -37,8 +37,8 @@ namespace Game.GUI
 
 			m_TweenSequence.BeginSequence();
 			m_Coroutine = this.StartCoroutine(this.PlaySounds_Coroutine());
-			var update = this.gameObject.transform.FindChild("Frame/Text").gameObject.GetComponent<UnityEngine.UI.Text>();
-			update.text = "破产";
+			var label = this.gameObject.transform.FindChild("Frame/Text").gameObject.GetComponent<UnityEngine.UI.Text>();
+			label.text = "破产";
 		}
 
 		protected override void OnClose()

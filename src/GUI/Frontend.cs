@@ -199,10 +199,10 @@ namespace Game.GUI
 
 			foreach (var item in m_Views)
 			{
-				var temp = item.GetType ();
+				var itemType = item.GetType ();
 
 				// Need an exact match
-				if (type == temp)
+				if (type == itemType)
 				{
 					return item;
 				}

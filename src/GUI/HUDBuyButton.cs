@@ -22,8 +22,8 @@ namespace Game.GUI
 		private void SetInteractable(bool value)
 		{
 			m_Button.interactable = value;
-			Image componentInChildren = m_Button.GetComponentInChildren<Image>("ImageDisabled", true);
-			componentInChildren.gameObject.SetActive(value == false);
+			Image imageDisabled = m_Button.GetComponentInChildren<Image>("ImageDisabled", true);
+			imageDisabled.gameObject.SetActive(value == false);
 		}
 	}
 }

@@ -35,16 +35,16 @@ namespace Game.GUI
 
 		private List<HUDHintItem> m_HintItems = new List<HUDHintItem>(4);
 
-		private int m_Param = Animator.StringToHash("Show");
+		private int m_ShowParameter = Animator.StringToHash("Show");
 
-		private int m_Anim = Animator.StringToHash("HintShow");
+		private int m_ShowAnimation = Animator.StringToHash("HintShow");
 
 		public void Show(IHintItem hint)
 		{
 			DeactivateItems();
-			HUDHintItem firstOrDefault = m_HintItems.GetFirstOrDefault();
-			firstOrDefault.Show();
-			firstOrDefault.SetItem(hint);
+			HUDHintItem firstItem = m_HintItems.GetFirstOrDefault();
+			firstItem.Show();
+			firstItem.SetItem(hint);
 			m_TextHeader.text = GetHeaderText(hint);
 			Show();
 		}
@@ -59,9 +59,9 @@ namespace Game.GUI
 			TryGenerateItems(items.Count);
 			for (int i = 0; i < items.Count; i++)
 			{
-				HUDHintItem hUDHintItem = m_HintItems[i];
-				hUDHintItem.Show();
-				hUDHintItem.SetItem(items[i]);
+				HUDHintItem hintItem = m_HintItems[i];
+				hintItem.Show();
+				hintItem.SetItem(items[i]);
 			}
 			Show();
 		}
@@ -72,7 +72,7 @@ namespace Game.GUI
 			{
 				return;
 			}
-			m_Animator.SetBool(m_Param, value: false);
+			m_Animator.SetBool(m_ShowParameter, value: false);
 			base.Hide();
 		}
 
@@ -89,8 +89,8 @@ namespace Game.GUI
 		{
 			base.OnShow();
 			Frontend.AudioSource.PlayOneShot(m_Sound);
-			m_Animator.SetBool(m_Param, value: true);
-			m_Animator.Play(m_Anim, -1, 0f);
+			m_Animator.SetBool(m_ShowParameter, value: true);
+			m_Animator.Play(m_ShowAnimation, -1, 0f);
 		}
 
 		private void DeactivateItems()
@@ -125,17 +125,17 @@ namespace Game.GUI
 
 		private string GetHeaderText(List<IHintItem> items)
 		{
-			IHintItem firstOrDefault = items.GetFirstOrDefault();
+			IHintItem firstItem = items.GetFirstOrDefault();
 			if (items.Count < 2)
 			{
-				return GetHeaderText(firstOrDefault);
+				return GetHeaderText(firstItem);
 			}
 			int id = 0;
-			if (firstOrDefault is ItemSettings)
+			if (firstItem is ItemSettings)
 			{
 				id = m_MissingItemTextIDPlural;
 			}
-			if (firstOrDefault is InteractiveObject)
+			if (firstItem is InteractiveObject)
 			{
 				id = m_InteractionTextIDPlural;
 			}

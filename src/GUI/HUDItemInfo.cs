@@ -30,9 +30,9 @@ namespace Game.GUI
 
 		public void Show(string name, string description, Sprite icon)
 		{
-			bool num = !name.IsNullOrEmpty() || !description.IsNullOrEmpty() || icon != null;
-			SetActive(num);
-			if (num)
+			bool isVisible = !name.IsNullOrEmpty() || !description.IsNullOrEmpty() || icon != null;
+			SetActive(isVisible);
+			if (isVisible)
 			{
 				m_CanvasGroup.alpha = 0f;
 				base.transform.localScale = new Vector3(0f, 1f, 1f);

@@ -225,8 +225,8 @@ namespace Game.GUI
 		{
 			var count = (int) data;
 			var settings = Frontend.GameplayDirector.GameSettings;
-			var s = Localization.LocalizationManager.GetText(settings.Texts.EnemyKnockedDownTextID);
-			var message = s.FormatWith(count);
+			var format = Localization.LocalizationManager.GetText(settings.Texts.EnemyKnockedDownTextID);
+			var message = format.FormatWith(count);
 			m_HUDMessageControl.Show(message, 5f);
 		}
 

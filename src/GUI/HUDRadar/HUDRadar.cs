@@ -45,14 +45,14 @@ namespace Game.GUI
         {
             base.OnDeinitialize();
 
-            foreach (var go in m_RadarItems)
+            foreach (var item in m_RadarItems)
             {
-                if (go == null)
+                if (item == null)
                 {
                     continue;
                 }
 
-                Destroy(go.gameObject);
+                Destroy(item.gameObject);
             }
 
             m_RadarItems.Clear();
