@@ -99,9 +99,7 @@ namespace Game.GUI
 
 			foreach (var item in m_Opened)
 			{
-				var result = (item != view);
-
-				if (result)
+				if (item != view)
 				{
 					continue;
 				}

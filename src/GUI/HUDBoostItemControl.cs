@@ -98,11 +98,9 @@ namespace Game.GUI
 		private string GetExpirationText ()
 		{
 			var time = TimeSpan.FromSeconds (m_Data.Expiration);
-			var text = time.Hours > 0 ? $"{time.Hours} : {time.Minutes:00} : {time.Seconds:00}" :
+			return time.Hours > 0 ? $"{time.Hours} : {time.Minutes:00} : {time.Seconds:00}" :
 						time.Minutes > 0 ? $"{time.Minutes} : {time.Seconds:00}" :
 						$"{time.Seconds:00}";
-
-			return text;
 		}
 		
 		private IEnumerator Hide_Coroutine ()

@@ -56,8 +56,7 @@ namespace Game.GUI
 		protected override void OnButtonClicked()
 		{
 			base.OnButtonClicked();
-			bool flag = m_Interaction.Interact(m_Player);
-			if (flag)
+			if (m_Interaction.Interact(m_Player))
 			{
 				if (m_Interaction != null && m_Interaction.IsFinished)
 				{

@@ -63,8 +63,7 @@ namespace Game.GUI
 			m_Name = this.GetComponentInChildren<RectTransform>("Name", true);
 			m_Description = this.GetComponentInChildren<RectTransform>("Description", true);
 			m_CanvasGroup = GetComponent<CanvasGroup>();
-			TweenSequence[] componentsInChildren = GetComponentsInChildren<TweenSequence>(true);
-			foreach (TweenSequence tweenSequence in componentsInChildren)
+			foreach (TweenSequence tweenSequence in GetComponentsInChildren<TweenSequence>(true))
 			{
 				if (tweenSequence.sequenceName == "InfoShow")
 				{

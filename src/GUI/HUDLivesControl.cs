@@ -16,8 +16,7 @@ namespace Game.GUI
 			int maxLives = SettingsManager.Instance.GameSettings.MaxLives;
 			for (int i = 0; i < m_Lives.Length; i++)
 			{
-				HUDLifeItem hUDLifeItem = m_Lives[i];
-				hUDLifeItem.gameObject.SetActive(i < maxLives);
+				m_Lives[i].gameObject.SetActive(i < maxLives);
 			}
 		}
 

@@ -118,11 +118,9 @@ namespace Game.GUI
 
 		private void SetTextVisibility()
 		{
-			var visibility = true;
-
 			m_DetailName.transform.parent.gameObject.SetActive(!m_DetailName.text.IsNullOrEmpty());
 			m_DetailDescription.transform.parent.gameObject.SetActive(!m_DetailDescription.text.IsNullOrEmpty());
-			m_TextEmpty.gameObject.SetActive(m_InventoryItems.IsEmpty() == visibility);
+			m_TextEmpty.gameObject.SetActive(m_InventoryItems.IsEmpty());
 		}
 
 		private void SetDefaultFocus()
