@@ -163,11 +163,11 @@ namespace Game.GUI
 			if (blockingType == InteractiveObject.EBlockingType.OtherObjects)
 			{
 				m_HintItems.Clear();
-				foreach (InteractiveObject @object in m_Interaction.BlockersInfo.Objects)
+				foreach (InteractiveObject blocker in m_Interaction.BlockersInfo.Objects)
 				{
-					if (!@object.IsFinished)
+					if (!blocker.IsFinished)
 					{
-						m_HintItems.Add(@object);
+						m_HintItems.Add(blocker);
 					}
 				}
 				m_HintControl.Show(m_HintItems);
