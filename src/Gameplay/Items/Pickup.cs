@@ -54,7 +54,7 @@ namespace Game.Gameplay
 
         protected GameplayEffect EffectPrefab => m_EffectPrefab;
 
-        protected virtual void OnInitailized(ItemSettings settings)
+        protected virtual void OnInitialized(ItemSettings settings)
         {
 
         }
@@ -88,7 +88,7 @@ namespace Game.Gameplay
             this.Settings = settings;
             m_EffectRange = SettingsManager.Instance.GameSettings.Pickups.EffectRange;
             m_Animator = GetComponent<Animator>();
-            OnInitailized(settings);
+            OnInitialized(settings);
         }
 
         public void Initialize(Wish wish)

@@ -14,9 +14,9 @@ namespace Game.Gameplay
         private AudioSource m_Audio;
         private EmoteHUDControl m_EmoteControl;
 
-        protected override void OnInitailized(ItemSettings settings)
+        protected override void OnInitialized(ItemSettings settings)
         {
-            base.OnInitailized(settings);
+            base.OnInitialized(settings);
 
             m_Audio = GetComponent<AudioSource>();
             m_EmoteControl = GetComponentInChildren<EmoteHUDControl>(true);
