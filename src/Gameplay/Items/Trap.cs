@@ -21,7 +21,7 @@ namespace Game.Gameplay
 
         private Player m_Player;
 
-        private GameplayDirector m_Drirector;
+        private GameplayDirector m_Director;
 
         private ReturnToCacheDelegate m_ReturnToCache;
 
@@ -45,7 +45,7 @@ namespace Game.Gameplay
             {
                 return;
             }
-            m_Drirector = director;
+            m_Director = director;
             m_Animator = GetComponentInChildren<Animator>();
             m_IsInitialized = true;
         }
@@ -81,7 +81,7 @@ namespace Game.Gameplay
 
         bool IGameplayObject.IsInitialized => m_IsInitialized;
 
-        GameplayDirector IGameplayObject.GameplayDirector => m_Drirector;
+        GameplayDirector IGameplayObject.GameplayDirector => m_Director;
 
         void IGameplayObject.Initialize(GameplayDirector director)
         {
