@@ -75,7 +75,7 @@ namespace Game.Gameplay
 
         #endregion
 
-        #region IPoolObject
+        #region IGameplayObject
 
         bool IGameplayObject.IsInitialized => m_IsInitialized;
 
