@@ -4,15 +4,15 @@ namespace Game.Gameplay
 {
     public class CrouchZone : Trigger
     {
-        protected override void OnPlayerEnter(Player playerCollider)
+        protected override void OnPlayerEnter(Player player)
         {
-            base.OnPlayerEnter(playerCollider);
+            base.OnPlayerEnter(player);
             GameplayDirector.Player.IsInCrouchingZone = true;
         }
 
-        protected override void OnPlayerExit(Player playerCollider)
+        protected override void OnPlayerExit(Player player)
         {
-            base.OnPlayerExit(playerCollider);
+            base.OnPlayerExit(player);
             GameplayDirector.Player.IsInCrouchingZone = false;
         }
     }

@@ -69,18 +69,18 @@ namespace Game.Gameplay
 
             if (!isPlayer && !isEnemy) return;
 
-            Agent collider = other.GetComponent<Agent>();
-            if (collider == null) return;
+            Agent agent = other.GetComponent<Agent>();
+            if (agent == null) return;
 
-            m_AgentEnter.SafeInvoke(collider);
+            m_AgentEnter.SafeInvoke(agent);
 
             if (isEnemy)
-                OnEnemyEnter(collider as Enemy);
+                OnEnemyEnter(agent as Enemy);
 
-            Player playerCollider = collider as Player;
-            if (playerCollider == null) return;
+            Player player = agent as Player;
+            if (player == null) return;
 
-            OnPlayerEnter(playerCollider);
+            OnPlayerEnter(player);
         }
         private void OnTriggerExit(Collider other)
         {
@@ -89,18 +89,18 @@ namespace Game.Gameplay
 
             if (!isPlayer && !isEnemy) return;
 
-            Agent collider = other.GetComponent<Agent>();
-            if (collider == null) return;
+            Agent agent = other.GetComponent<Agent>();
+            if (agent == null) return;
 
-            m_AgentExit.SafeInvoke(collider);
+            m_AgentExit.SafeInvoke(agent);
 
             if (isEnemy)
-                OnEnemyExit(collider as Enemy);
+                OnEnemyExit(agent as Enemy);
 
-            Player playerCollider = collider as Player;
-            if (playerCollider == null) return;
+            Player player = agent as Player;
+            if (player == null) return;
 
-            OnPlayerExit(playerCollider);
+            OnPlayerExit(player);
         }
         private void OnTriggerStay(Collider other)
         {
@@ -109,13 +109,13 @@ namespace Game.Gameplay
 
             if (!isPlayer && !isEnemy) return;
 
-            Agent collider = other.GetComponent<Agent>();
-            if (collider == null) return;
+            Agent agent = other.GetComponent<Agent>();
+            if (agent == null) return;
 
-            m_AgentStay.SafeInvoke(collider);
+            m_AgentStay.SafeInvoke(agent);
 
             if (isPlayer)
-                OnPlayerStay(collider as Player);
+                OnPlayerStay(agent as Player);
         }
 
 
