@@ -32,9 +32,9 @@ namespace Game.Gameplay
                 return;
             }
 
-            foreach (NPCSpawnPoint nPCSpawnPoint in m_SpawnPoints)
+            foreach (NPCSpawnPoint spawnPoint in m_SpawnPoints)
             {
-                SpawnNPC(nPCSpawnPoint);
+                SpawnNPC(spawnPoint);
             }
         }
 
