@@ -58,7 +58,7 @@ namespace Game.Gameplay
 			return true;
 		}
 
-		public void Deactiavate()
+		public void Deactivate()
 		{
 			if(m_IsRunning == false)
 			{
@@ -102,7 +102,7 @@ namespace Game.Gameplay
 
 			if(m_Duration >= Settings.Duration)
 			{
-				Deactiavate();
+				Deactivate();
 			}
 		}
 	}

@@ -49,7 +49,7 @@ namespace Game.Gameplay
 		{
 			foreach (var ability in m_Abilities)
 			{
-				ability.Deactiavate();
+				ability.Deactivate();
 			}
 		}
 
