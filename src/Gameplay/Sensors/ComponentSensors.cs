@@ -74,7 +74,7 @@ namespace Game.Gameplay
         {
             for (int i = 0; i < m_Sensors.Count; i++)
             {
-                m_Sensors[i].Deinitialze();
+                m_Sensors[i].Deinitialize();
             }
             for (int i = 0; i < m_ComponentSensors.Count; i++)
             {

@@ -42,7 +42,7 @@ namespace Game.Gameplay
             this.OnInitialize();
         }
 
-        public void Deinitialze()
+        public void Deinitialize()
         {
             this.OnDeinitialize();
         }
