@@ -40,7 +40,7 @@ namespace Game.Gameplay
             Owner.Animator.Play(AttackMeleeState, 0, 0f);
         }
 
-        public void PlayPickukHeavyObjectAnimation()
+        public void PlayPickupHeavyObjectAnimation()
         {
             Owner.Animator.Play(PickupHeavyObjectState, 0, 0f);
         }

@@ -143,7 +143,7 @@ namespace Game.Gameplay
             TryActivateMeleeWeaponToPickup(pickup);
             if (pickup.Settings.IsHeavyObject)
             {
-                PlayerController.PlayPickukHeavyObjectAnimation();
+                PlayerController.PlayPickupHeavyObjectAnimation();
                 PlayHurtSound();
             }
             if (!PickupInventoryItem(itemSettings as InventoryItemSettings))
