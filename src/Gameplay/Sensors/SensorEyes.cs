@@ -8,7 +8,7 @@ namespace Game.Gameplay
         private readonly int m_LayerMask;
         private float m_MaxRange;
         private float m_MaxAngle;
-        private Player m_TargetStatic;
+        private Player m_PlayerTarget;
         private Transform m_SensorPosition;
         private IAIEntity m_AIEntity;
         private Agent m_Target;
@@ -215,9 +215,9 @@ namespace Game.Gameplay
             return Mathf.Abs(angle) < this.m_MaxAngle * 0.5f;
         }
 
-        private bool IsInLineOfSight(Vector3 dirTotarget)
+        private bool IsInLineOfSight(Vector3 dirToTarget)
         {
-            if (Physics.Raycast(this.m_SensorPosition.position, dirTotarget, out RaycastHit hit, dirTotarget.magnitude, this.m_LayerMask, QueryTriggerInteraction.Ignore) == false)
+            if (Physics.Raycast(this.m_SensorPosition.position, dirToTarget, out RaycastHit hit, dirToTarget.magnitude, this.m_LayerMask, QueryTriggerInteraction.Ignore) == false)
             {
                 return false;
             }
@@ -303,12 +303,12 @@ namespace Game.Gameplay
 
         private Player GetPlayerTarget()
         {
-            if (this.m_TargetStatic == null)
+            if (this.m_PlayerTarget == null)
             {
-                this.m_TargetStatic = this.Owner.GameplayDirector.Player != null ? this.Owner.GameplayDirector.Player : null;
+                this.m_PlayerTarget = this.Owner.GameplayDirector.Player != null ? this.Owner.GameplayDirector.Player : null;
             }
 
-            return this.m_TargetStatic;
+            return this.m_PlayerTarget;
         }
 
         #endregion
