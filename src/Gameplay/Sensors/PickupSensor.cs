@@ -123,7 +123,7 @@ namespace Game.Gameplay
                     continue;
                 }
 
-                SetActiveInteraction(scannedObject);
+                SetActivePickup(scannedObject);
             }
         }
 
@@ -174,7 +174,7 @@ namespace Game.Gameplay
             }
         }
 
-        private void SetActiveInteraction(Pickup pickup)
+        private void SetActivePickup(Pickup pickup)
         {
             if (m_ActivePickup == pickup)
             {
