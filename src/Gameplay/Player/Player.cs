@@ -371,10 +371,10 @@ namespace Game.Gameplay
             float angle = float.MaxValue;
             while (angle > 10)
             {
-                Quaternion curPos = Quaternion.LookRotation(transform.forward.To2D());
-                Quaternion desPos = Quaternion.LookRotation(direction.To2D());
+                Quaternion currentRotation = Quaternion.LookRotation(transform.forward.To2D());
+                Quaternion desiredRotation = Quaternion.LookRotation(direction.To2D());
                 float deltaTime = Time.deltaTime;
-                transform.rotation = Quaternion.RotateTowards(curPos, desPos, 200 * deltaTime);
+                transform.rotation = Quaternion.RotateTowards(currentRotation, desiredRotation, 200 * deltaTime);
                 angle = Vector3.Angle(transform.forward.To2D(), direction.To2D());
                 yield return null;
             }
