@@ -266,10 +266,10 @@ namespace Game.Gameplay
             }
             return false;
         }
-        public void TeleportTo(TeleportPoint waypoint)
+        public void TeleportTo(TeleportPoint destination)
         {
             Camera.fieldOfView = 180;
-            SetPositionAndRotation(waypoint.Position, waypoint.Forward);
+            SetPositionAndRotation(destination.Position, destination.Forward);
             PlayerController.ResetRotation();
             float nextFov = m_DefaultFOV;
             HidingBox hidingBox = m_CurrentHidingPlace as HidingBox;
