@@ -161,8 +161,8 @@ namespace Game.Gameplay
             
             for (int i = 0; i < m_Neighbours.Count; i++)
             {
-                var n = m_Neighbours[i];
-                if (n.Emotes.EmotePoint != null)
+                var neighbour = m_Neighbours[i];
+                if (neighbour.Emotes.EmotePoint != null)
                 {
                     hasNeighbourStarted = true;
                     break;
