@@ -49,7 +49,7 @@ namespace Game.Gameplay
 
 		#region IScene
 		bool IScene.IsReady { get { return GetIsReady(); } }
-		void IScene.Initialize() { StartCoroutine(InitializeScene_Cotoutine()); }
+		void IScene.Initialize() { StartCoroutine(InitializeScene_Coroutine()); }
 		void IScene.Start() { StartScene_Internal(); }
 		#endregion
 		private void Initialize_Internal()
@@ -66,7 +66,7 @@ namespace Game.Gameplay
 			}
 		}
 
-		IEnumerator InitializeScene_Cotoutine()
+		IEnumerator InitializeScene_Coroutine()
 		{
 			Application.targetFrameRate = 60;
 			
@@ -93,7 +93,7 @@ namespace Game.Gameplay
 		
 		IEnumerator StartScene_Coroutine()
 		{
-			yield return StartCoroutine(InitializeScene_Cotoutine());
+			yield return StartCoroutine(InitializeScene_Coroutine());
 			while (!GetIsReady()) {
 				yield return null;
 			}

@@ -59,7 +59,7 @@ namespace Game.Gameplay
         [SerializeField] private bool DEBUG_SPAWNINTEMS;
 
         private List<MessageSettings> m_Messages = new List<MessageSettings>();
-        private float m_MesageTime;
+        private float m_MessageTime;
         private bool m_ExtraLifeOffered;
         private List<IGameplayObject> m_GameplayObjects = new List<IGameplayObject>();
         private List<DifficultyControlledItem> m_DifficultyItems = new List<DifficultyControlledItem>(8);
@@ -279,15 +279,15 @@ namespace Game.Gameplay
         {
             if (m_Messages.Count == 0) return;
          
-            m_MesageTime = Time.timeSinceLevelLoad + m_Messages[0].Delay;
+            m_MessageTime = Time.timeSinceLevelLoad + m_Messages[0].Delay;
         }
 
         private void TrySendMessage()
         {
-            if (m_MesageTime <= 0) return;
-            if (m_MesageTime > Time.timeSinceLevelLoad) return;
+            if (m_MessageTime <= 0) return;
+            if (m_MessageTime > Time.timeSinceLevelLoad) return;
             
-            m_MesageTime = float.MinValue;
+            m_MessageTime = float.MinValue;
 
             var message = m_Messages[0];
             m_Messages.RemoveAt(0);

@@ -21,13 +21,13 @@ namespace Game.Gameplay
                 return;
             }
 
-            var diretion = m_Director.Player.Position.To2D() - Position.To2D();
-            if(diretion.magnitude > m_MinDistance)
+            var direction = m_Director.Player.Position.To2D() - Position.To2D();
+            if(direction.magnitude > m_MinDistance)
             {
                 return;
             }
 
-            var vector = Vector3.RotateTowards(transform.forward, -(diretion.normalized), Time.deltaTime * m_RotationSpeed, 0);
+            var vector = Vector3.RotateTowards(transform.forward, -(direction.normalized), Time.deltaTime * m_RotationSpeed, 0);
             transform.rotation = Quaternion.LookRotation(vector);
         }
 

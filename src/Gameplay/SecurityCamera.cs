@@ -56,7 +56,7 @@ namespace Game.Gameplay
 
             m_Trigger.AgentEnter += OnAgentEnter;
             m_Trigger.AgentExit += OnAgentExit;
-            m_Trigger.AgentStay += OnAgenStay;
+            m_Trigger.AgentStay += OnAgentStay;
 
             m_ScanDir = Vector3.zero;
             m_LeftScanDir = Quaternion.Euler(0f, -m_ScanAngle, 0f) * m_Rotator.forward;
@@ -78,7 +78,7 @@ namespace Game.Gameplay
 
             m_Trigger.AgentEnter -= OnAgentEnter;
             m_Trigger.AgentExit -= OnAgentExit;
-            m_Trigger.AgentStay -= OnAgenStay;
+            m_Trigger.AgentStay -= OnAgentStay;
         }
 
         Vector3 IAttractiveObject.Position
@@ -134,7 +134,7 @@ namespace Game.Gameplay
         {
             PlayerExit(agent as Player);
         }
-        private void OnAgenStay(Agent agent)
+        private void OnAgentStay(Agent agent)
         {
             if (m_Target != null)
                 return;

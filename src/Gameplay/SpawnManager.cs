@@ -426,7 +426,7 @@ namespace Game.Gameplay
 			}
 		}
 
-		private AgentSpawnPoint GetFarestSpawnPointFromPlayer()
+		private AgentSpawnPoint GetFarthestSpawnPointFromPlayer()
 		{
 			var maxDst = float.MinValue;
 			AgentSpawnPoint result = null;
@@ -452,7 +452,7 @@ namespace Game.Gameplay
 			this.Player.Initialize(this.GameplayDirector, playerSettings);
 		}
 
-		private void InitializeAgents(List<AgentSpawnPoint> spawnPoints, GameObject parent, bool allowDuplicites = true)
+		private void InitializeAgents(List<AgentSpawnPoint> spawnPoints, GameObject parent, bool allowDuplicates = true)
 		{
 			for (var i = 0; i < spawnPoints.SafeCount(); ++i)
 			{
@@ -462,7 +462,7 @@ namespace Game.Gameplay
 
 				var agentID = spawnPoint.AgentID;
 				if (agentID.IsNullOrEmpty()) continue;
-				if (m_AgentCache.Exists(obj => obj.Settings.ID == agentID) == true && allowDuplicites == false) continue;
+				if (m_AgentCache.Exists(obj => obj.Settings.ID == agentID) == true && allowDuplicates == false) continue;
 				
 				var settings = SettingsManager.GetSettings<AgentSettings>(agentID);
 
