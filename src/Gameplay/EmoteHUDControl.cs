@@ -93,13 +93,13 @@ namespace Game.Gameplay
 			{
 				return;
 			}
-			int num = m_Icons.Count;
-			while (num-- > 0)
+			int index = m_Icons.Count;
+			while (index-- > 0)
 			{
-				Sprite item = m_Icons[num];
+				Sprite item = m_Icons[index];
 				if (icons.Contains(item))
 				{
-					m_Icons.RemoveAt(num);
+					m_Icons.RemoveAt(index);
 				}
 			}
 		}
@@ -161,10 +161,10 @@ namespace Game.Gameplay
 		{
 			if (!(m_Audio == null))
 			{
-				AudioClip randomElement = m_Sounds.Clips.GetRandomElement();
-				if (!(randomElement == null))
+				AudioClip clip = m_Sounds.Clips.GetRandomElement();
+				if (!(clip == null))
 				{
-					m_Audio.PlayOneShot(randomElement);
+					m_Audio.PlayOneShot(clip);
 				}
 			}
 		}

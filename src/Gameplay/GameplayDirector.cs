@@ -300,17 +300,17 @@ namespace Game.Gameplay
         {
             GetComponentsInChildren(true, m_GameplayObjects);
 
-            foreach (var gameObject in m_GameplayObjects)
+            foreach (var gameplayObject in m_GameplayObjects)
             {
-                if (gameObject == null) return;
+                if (gameplayObject == null) return;
                 
-                gameObject.Initialize(this);
+                gameplayObject.Initialize(this);
 
-                m_InteractiveObjects.AddNotNull(gameObject as InteractiveObject); 
-                m_DifficultyItems.AddNotNull(gameObject as DifficultyControlledItem);
-                m_Pickups.AddNotNull(gameObject as Pickup);
-                m_SecurityObjects.AddNotNull(gameObject as ISecurityObject);
-                m_Secrets.AddNotNull(gameObject as ISecret);
+                m_InteractiveObjects.AddNotNull(gameplayObject as InteractiveObject); 
+                m_DifficultyItems.AddNotNull(gameplayObject as DifficultyControlledItem);
+                m_Pickups.AddNotNull(gameplayObject as Pickup);
+                m_SecurityObjects.AddNotNull(gameplayObject as ISecurityObject);
+                m_Secrets.AddNotNull(gameplayObject as ISecret);
             }
         }
 
@@ -359,8 +359,8 @@ namespace Game.Gameplay
         {
             for (int i = 0; i < m_GameplayObjects.SafeCount(); i++)
             {
-                var go = m_GameplayObjects[i];
-                if (!go.IsInitialized) return false;
+                var gameplayObject = m_GameplayObjects[i];
+                if (!gameplayObject.IsInitialized) return false;
             }
 
             return true;
@@ -373,9 +373,9 @@ namespace Game.Gameplay
 
         private void ResetGameplay()
         {
-            foreach (var go in m_GameplayObjects)
+            foreach (var gameplayObject in m_GameplayObjects)
             {
-                go.Reset();
+                gameplayObject.Reset();
             }
         }
         

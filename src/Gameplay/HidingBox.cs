@@ -29,7 +29,7 @@ namespace Game.Gameplay
         private readonly int m_IdleParamID = Animator.StringToHash("Idle");
         private bool m_IsPlayerInside;
         private bool m_IsPlayerCollisionIgnored;
-        private int m_Layer;
+        private int m_LayerMask;
 
         private GameplayEffect m_RunningEffect;
 
@@ -59,15 +59,15 @@ namespace Game.Gameplay
 
         void IGameplayObject.Initialize(GameplayDirector director)
         {
-            m_Layer = LayerMask.GetMask("Player", "Enemy", "Default", "Interactive");
+            m_LayerMask = LayerMask.GetMask("Player", "Enemy", "Default", "Interactive");
 
             GameplayDirector = director;
             m_ParentOrg = transform.parent;
             m_Animator = GetComponent<Animator>();
 
-            var physicsCollider = GetComponents<BoxCollider>();
+            var colliders = GetComponents<BoxCollider>();
 
-            foreach (var col in physicsCollider)
+            foreach (var col in colliders)
             {
                 if (col.isTrigger)
                     continue;
