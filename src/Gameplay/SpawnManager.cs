@@ -197,13 +197,12 @@ namespace Game.Gameplay
 				toActivate.SetActive(true);
 			}
 
-			var itemSpawnPoint = spawnPoint as IItemSpawnPoint;
 			// Setting item:
-			if (itemSpawnPoint.IgnoreForwardRotation == false)
+			if (spawnPoint.IgnoreForwardRotation == false)
 			{
 				item.transform.forward = spawnPoint.Forward;
 			}
-			if (itemSpawnPoint.SyncRotation)
+			if (spawnPoint.SyncRotation)
 			{
 				item.transform.rotation = spawnPoint.transform.rotation;
 			}
