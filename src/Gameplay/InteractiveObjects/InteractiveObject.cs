@@ -365,21 +365,21 @@ namespace Game.Gameplay
 
         private bool GetIsBlockedByOtherObjects()
         {
-            InteractiveObject[] array = m_Blockers.Objects;
-            for (int i = 0; i < array.SafeLength(); ++i)
+            InteractiveObject[] blockers = m_Blockers.Objects;
+            for (int i = 0; i < blockers.SafeLength(); ++i)
             {
-                InteractiveObject obj = array[i];
-                if (obj == null)
+                InteractiveObject blocker = blockers[i];
+                if (blocker == null)
                 {
                     continue;
                 }
 
-                if (obj.isActiveAndEnabled == false)
+                if (blocker.isActiveAndEnabled == false)
                 {
                     continue;
                 }
 
-                if (obj.IsFinished == false)
+                if (blocker.IsFinished == false)
                 {
                     return true;
                 }
