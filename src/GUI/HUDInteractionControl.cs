@@ -72,7 +72,7 @@ namespace Game.GUI
 		protected override void OnShow()
 		{
 			base.OnShow();
-			if (!(m_Interaction == null))
+			if (m_Interaction != null)
 			{
 				bool showUseIcon = GetShowUseIcon();
 				m_ButtonImage.gameObject.SetActive(showUseIcon == true);
