@@ -153,16 +153,16 @@ namespace Game.Gameplay
 				Initialize();
 			}
 			m_Icon.sprite = icon;
-			m_SwitchIconTime = ((!(m_SwitchInterval == null)) ? m_SwitchInterval.GetRandomValue() : float.MaxValue);
+			m_SwitchIconTime = m_SwitchInterval != null ? m_SwitchInterval.GetRandomValue() : float.MaxValue;
 			PlayRandomSound();
 		}
 
 		private void PlayRandomSound()
 		{
-			if (!(m_Audio == null))
+			if (m_Audio != null)
 			{
 				AudioClip clip = m_Sounds.Clips.GetRandomElement();
-				if (!(clip == null))
+				if (clip != null)
 				{
 					m_Audio.PlayOneShot(clip);
 				}
