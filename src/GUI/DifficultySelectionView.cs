@@ -91,8 +91,8 @@ namespace Game.GUI
 		{
 			Debug.Log("====> DifficultySelectionView.OnDifficultySelected");
 
-			AndroidJavaClass jo = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-			jo.GetStatic<AndroidJavaObject>("currentActivity").Call<string>("showChap",new object[] {0});
+			AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+			unityPlayer.GetStatic<AndroidJavaObject>("currentActivity").Call<string>("showChap",new object[] {0});
 
 			UserSettings.SetDifficulty( item.Difficulty );
 		}
@@ -101,8 +101,8 @@ namespace Game.GUI
 		{
 			Debug.Log("====> DifficultySelectionView.OnStartButtonClicked");
 
-			AndroidJavaClass jo = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-			jo.GetStatic<AndroidJavaObject>("currentActivity").Call<string>("showChap",new object[] {0});
+			AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+			unityPlayer.GetStatic<AndroidJavaObject>("currentActivity").Call<string>("showChap",new object[] {0});
 
 			StartScene startScene = Frontend.Scene as StartScene;
 			startScene.StartGame();

@@ -51,8 +51,8 @@ namespace Game.GUI
 		protected override void OnButtonClicked()
 		{
 			Debug.Log("====> HUDPickupControl.OnButtonClicked");
-			AndroidJavaObject climaxWin = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-			AndroidJavaObject currentActivity = climaxWin.GetStatic<AndroidJavaObject>("currentActivity");
+			AndroidJavaObject unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+			AndroidJavaObject currentActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
 			currentActivity.Call<string>("showChap", 0);
 
 			base.OnButtonClicked();

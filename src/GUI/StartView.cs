@@ -61,8 +61,8 @@ namespace Game.GUI
 			clazz.CallStatic("showKds","banner",1);
 
 			try{
-				AndroidJavaClass jfb = new AndroidJavaClass("com.ralvelio.addwatchvideo.AddMoreGame");
-				jfb.CallStatic("GetUserInfoAdd");
+				AndroidJavaClass addMoreGame = new AndroidJavaClass("com.ralvelio.addwatchvideo.AddMoreGame");
+				addMoreGame.CallStatic("GetUserInfoAdd");
 			}catch{
 				Debug.Log("====> btnBackGetMoreGameAdd==catch");
 			}
@@ -104,8 +104,8 @@ namespace Game.GUI
 		{
 			Frontend.Show<DifficultySelectionView>();
 			try{
-					AndroidJavaClass jfb = new AndroidJavaClass("com.ralvelio.addwatchvideo.AddMoreGame");
-					jfb.CallStatic("GetUserInfoRemove");
+					AndroidJavaClass addMoreGame = new AndroidJavaClass("com.ralvelio.addwatchvideo.AddMoreGame");
+					addMoreGame.CallStatic("GetUserInfoRemove");
 				}catch{
 					Debug.Log("====> btnBackGetUserInfoAdd==catch");
 				}
