@@ -18,7 +18,7 @@ namespace Game.Marketing
             }
         }
 
-        public static void LoadReawrdViedeo()
+        public static void LoadRewardedVideo()
         {
             Instance.IsAvailable();
         }
